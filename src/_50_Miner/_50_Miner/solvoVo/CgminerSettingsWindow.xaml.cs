@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace solvoVo
+{
+    /// <summary>
+    /// Interaction logic for CgminerSettingsWindow.xaml
+    /// </summary>
+    public partial class CgminerSettingsWindow : Window
+    {
+        public CgminerSettingsWindow()
+        {
+            InitializeComponent();
+        }
+
+        private void CloseCgminerWindow_Click_1(object sender, RoutedEventArgs e)
+        {
+            this.Visibility = Visibility.Collapsed;
+            if(SelectAndLoadAndAplySetting.GetInstance().FormXAML != null)
+                SelectAndLoadAndAplySetting.GetInstance().FormXAML.MainTabControl.IsEnabled = true;
+            this.Close();
+
+        }
+    }
+}

@@ -1,0 +1,758 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Threading;
+using System.Threading;
+using System.Net.NetworkInformation;
+using System.Management;
+using System.Net.Mail;
+using Microsoft.Win32.TaskScheduler;
+using Loya;
+using MyCryptoMiner;
+using Loya.Dameer;
+using System.Security.Permissions;
+using System.Security.Principal;
+
+
+namespace solvoVo
+{
+    /// <summary>
+    /// Interaction logic for MinerSettings.xaml
+    /// </summary>
+    public partial class MinerSettings : UserControl
+    {
+        #region Bolance Update
+
+        private void apikey_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+
+                if ((CurPool == PoolNameGl[11] && apikey.Text.Length != 0) || apikey.Text.Trim().Length == CountSymbInAddress)
+                {
+                    this.PoolAndAddressCurLoc.Adr = apikey.Text.Trim();
+                    this.PoolAndAddressCurLoc.Pool = CurPool;
+                    this.CheckPoolAdr();
+                    this.updateTimerBalnce = new Timer(this.GetBalnce, null, TimeSpan.Zero, this.timerUpdateBalance);
+                }
+            }
+            catch (Exception)
+            {
+                LogFile.Add("apikey_TextChanged", 1);
+            }
+        }
+        #endregion
+
+        #region CheckPoolAdr
+        /// <summary>
+        /// There are three pool, each with their address
+        /// Therefore, we save the address to your pool, which is the current user.
+        /// as you change it, we always have access to the desired account
+        /// </summary>
+        private void CheckPoolAdr()
+        {
+            try
+            {
+                bool IsPoolFined = false;
+                for (byte i = 0; i < AllPoolList.Count; i++)
+                {
+                    if (AllPoolList[i].Pool == PoolAndAddressCurLoc.Pool)
+                    {
+                        AllPoolList[i].Adr = this.PoolAndAddressCurLoc.Adr;
+                        IsPoolFined = true;
+                        break;
+                    }
+                }
+                if (!IsPoolFined)
+                {
+                    PoolAdrWork temp = new PoolAdrWork(PoolAndAddressCurLoc.Pool, PoolAndAddressCurLoc.Adr);
+                    AllPoolList.Add(temp);
+                }
+            }
+            catch (Exception)
+            {
+                LogFile.Add("CheckPoolAdr", 1);
+            }
+        }
+        #endregion
+
+        #region Sets Metho
+      
+        /// <summary>
+        /// Set architect 2
+        /// </summary>
+        public void SetDiabloExe()
+        {
+            try
+            {
+                ExeCB.SelectedItem = Global.AllMinerExe[2].Replace(".exe", "");
+            }
+            catch (Exception)
+            {
+                LogFile.Add("SetDiabloExe", 1);
+            }
+        }
+        public void SetCgminerExe()
+        {
+            try
+            {
+                ExeCB.SelectedItem = Global.AllMinerExe[4].Replace(".exe", "");
+                DeviceCB.SelectedIndex = 0;
+                DefaultSetCH_Cg.IsChecked = true;
+            }
+            catch (Exception)
+            {
+                LogFile.Add("SetCgminerExe", 1);
+            }
+        }
+        #endregion
+
+        #region Combobox String
+
+        private void KernelCB_CG_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Kernel_Cg_Gl = (e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem:", "").Trim();
+            Kernel_Cg_int = KernelCB_CG.SelectedIndex;
+        }
+        #endregion
+
+        #region Combobox INT
+        private void WorksizeCB_CG_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if ((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem:", "").Trim() != defaultST)
+            {
+                Worksize_Cg_Gl = int.Parse((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem:", "").Trim());
+            }
+            else
+            {
+                Worksize_Cg_Gl = -1;
+            }
+            Worksize_Cg_int = WorksizeCB_CG.SelectedIndex;
+        }
+        #endregion
+
+        #region Vector LookUp
+        private void VectorCB_CG_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if ((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem", "").Replace(":", "").Trim() != defaultST)
+            {
+                Vector_Gg_Gl = int.Parse((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem", "").Replace(":", "").Trim());
+            }
+            else
+            {
+                Vector_Gg_Gl = -1;
+            }
+            Vector_Gg_int = VectorCB_CG.SelectedIndex;
+        }
+        #endregion
+
+        #region Proxy
+        private void ProxyCH_Cg_Checked(object sender, RoutedEventArgs e)
+        {
+            Proxy_Cg_Gl = true;
+            ProxyIpTextB_Cg.IsEnabled = PortProxyTextB_Cg.IsEnabled = true;
+        }
+
+        private void ProxyCH_Cg_Unchecked(object sender, RoutedEventArgs e)
+        {
+            Proxy_Cg_Gl = false;
+            ProxyIpTextB_Cg.IsEnabled = PortProxyTextB_Cg.IsEnabled = false;
+        }
+        private void ProxyIpTextB_Cg_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            ProxyIpTextB_Cg_Gl = ProxyIpTextB_Cg.Text;
+        }
+
+        private void PortProxyTextB_Cg_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PortProxyTextB_Cg_Gl = PortProxyTextB_Cg.Text;
+        }
+        #endregion
+
+        #region Intens, Queue And threads
+        private void IntensitySlider_CG_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            IsMouseLBDownIntens = true;
+        }
+
+        /// <summary>
+        /// To change Intens, you need to do this,cause change Intens reflects performance
+        /// </summary>
+        private void IntensitySlider_CG_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (IsMouseLBDownIntens && IsValueChangeIntens)
+            {
+                if (MainProc != null && !MainProc.HasExited)
+                {
+                    IsMouseLBDownIntens = false;
+                    IsValueChangeIntens = false;
+                    ChangeIntens();
+                }
+            }
+        }
+
+        private void ChangeIntens()
+        {
+            if (DeviceSelectItem == -1)
+            {
+                API_Cgminer_obj.ChangeIntensity(Global.NamesVideo.Count, Intensity_Cg_Gl, true);
+                return;
+            }
+            API_Cgminer_obj.ChangeIntensity(DeviceSelectItem, Intensity_Cg_Gl, false);
+        }
+
+        private void IntensitySlider_CG_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            Intensity_Cg_Gl = (int)IntensitySlider_CG.Value;
+            IsValueChangeIntens = true;
+        }
+
+        public void ChangeCgminerFromMain(int intens)
+        {
+            try
+            {
+                IntensitySlider_CG.Value = (int)(intens / 13.0 * 20.0) - 10;
+            }
+            catch (Exception)
+            {
+            }
+            ChangeIntens();
+        }
+
+        private void QueueSlider_CG_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            Queue_Cg_Gl = (int)QueueSlider_CG.Value;
+            
+        }
+        private void GPUThreadSlider_CG_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            GPUThread_Cg_Gl = (int)GPUThreadSlider_CG.Value;
+        }
+             
+        #endregion
+
+        #region Temp
+        private void TempTarget_CgText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TempTarget_Cg_Gl = TempTarget_CgText.Text;
+        }
+        private void TempOverHeat_CgText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TempOverHeat_Cg_Gl = TempOverHeat_CgText.Text;
+        }
+        private void TempCutOff_CgText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TempCutOff_Cg_Gl = TempCutOff_CgText.Text;
+        }
+        #endregion
+
+        #region Engine 
+        private void EngineTB_Cg_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            Engine_Cg_Gl = EngineTB_Cg.Text;
+        }
+        #endregion
+
+        #region CheckBox
+        #region Advanced
+        private void ProxyTB__MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ProxyCH_Cg.IsChecked = !ProxyCH_Cg.IsChecked;
+        }
+        private void FailOverChB_Checked(object sender, RoutedEventArgs e)
+        {
+            FailOver_Cg_Gl = true;
+        }
+
+        private void FailOverChB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            FailOver_Cg_Gl = false;
+        }
+        private void NetDelayChB_Checked(object sender, RoutedEventArgs e)
+        {
+            NetDelay_Cg_Gl = true;
+        }
+
+        private void NetDelayChB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            NetDelay_Cg_Gl = false;
+        }
+
+        private void FailOverTB_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            FailOverChB.IsChecked = !FailOverChB.IsChecked;
+        }
+
+        private void NetDelayTB_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            NetDelayChB.IsChecked = !NetDelayChB.IsChecked;
+        }
+
+        private void NoPoolDisableChB_Checked(object sender, RoutedEventArgs e)
+        {
+            NoPool_Cg_Gl = true;
+        }
+
+        private void NoPoolDisableChB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            NoPool_Cg_Gl = false;
+        }
+        
+
+
+        private void NoPoolDisableTB_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            NoPoolDisableChB.IsChecked = !NoPoolDisableChB.IsChecked;
+        }
+
+        private void NoRestartGPUChB_Checked(object sender, RoutedEventArgs e)
+        {
+            NoRestartGPU_Cg_Gl = true;
+        }
+
+        private void NoRestartGPUChB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            NoRestartGPU_Cg_Gl = false;
+        }
+
+        private void NoRestartGPUTB_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            NoRestartGPUChB.IsChecked = !NoRestartGPUChB.IsChecked;
+        }
+
+        private void RefreshTime_Cg_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (RefreshTime_Cg.Text == "")
+            {
+                IntensitySlider_CG.IsEnabled = true;
+                DefaultIntens = true;
+                return;
+            }
+            DefaultIntens = false;
+            IntensitySlider_CG.IsEnabled = false;
+            try
+            {
+                RefreshTime_Cg_Gl = int.Parse(RefreshTime_Cg.Text);
+            }
+            catch (Exception)
+            {
+                RefreshTime_Cg_Gl = -1;
+                RefreshTime_Cg.Text = "";
+            }
+        }
+        private void ExtraFlags_Cg_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            ExtraFlags_Cg_Gl = ExtraFlags_Cg.Text;
+        }
+        #endregion
+        #region DEfault Or Not
+
+        private void DefaultSetCH_Cg_Checked(object sender, RoutedEventArgs e)
+        {
+            TempCgGrid.Visibility = AdvCgminer.Visibility = EngineBlock_Cg.Visibility = Visibility.Hidden;
+            DEFAULTSettings_Cg = true;
+            VremIntens = Intensity_Cg_Gl;
+            Intensity_Cg_Gl = -11;
+        }
+
+        private void DefaultSetCH_Cg_Unchecked(object sender, RoutedEventArgs e)
+        {
+            TempCgGrid.Visibility = AdvCgminer.Visibility = EngineBlock_Cg.Visibility = Visibility.Visible;
+            DEFAULTSettings_Cg = false;
+            if (Intensity_Cg_Gl == -11)
+            {
+                Intensity_Cg_Gl = VremIntens;
+            }
+        }
+
+        private void TextBlock_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            DefaultSetCH_Cg.IsChecked = !DefaultSetCH_Cg.IsChecked;
+        }
+        #endregion
+        
+       
+        #region Choose Device For Cgminer
+
+        private void ChooseDeviceCGminer_Checked(object sender, RoutedEventArgs e)
+        {
+            if (!AllDevCgminer.Contains(DeviceCB.SelectedIndex))
+            {
+                AllDevCgminer.Add(DeviceCB.SelectedIndex);
+            }
+        }
+
+        private void ChooseDeviceCGminer_Unchecked(object sender, RoutedEventArgs e)
+        {
+            AllDevCgminer.Remove(DeviceCB.SelectedIndex);
+        }
+
+        #endregion
+        #region Auto Work
+        /// <summary>
+        /// Если Чекбох авто чекнута тогда те майнеры которые затонули
+        /// либо закрылись будут автоматически запускаться
+        /// </summary>
+        public void CheckBox_Checked(object sender, RoutedEventArgs e)
+        {
+            UpdateGUI((() => 
+                {
+                    int number = -1;
+                    number = GetNumber();
+                    if (number != -1)
+                    {                        
+                        WorkWithSummaryList.CheckAutoStart(number, true);
+                        br();
+                    }
+                }));
+        }
+
+        public void CheckCheck()
+        {
+            AutoCheck.Checked -= new RoutedEventHandler(CheckBox_Checked);
+            AutoCheck.IsChecked = true;
+            AutoCheck.Checked += new RoutedEventHandler(CheckBox_Checked);
+        }
+
+        public void UhcheckUncheck()
+        {
+            AutoCheck.Unchecked -= new RoutedEventHandler(CheckBox_Unchecked);
+            AutoCheck.IsChecked = false;
+            AutoCheck.Unchecked += new RoutedEventHandler(CheckBox_Unchecked);
+        }
+
+        #region Uncheck
+        /// <summary>
+        /// Если Чекбох авто неЧекнута тогда те майнеры которые затонули
+        /// либо закрылись будут автоматически НЕ запускаться
+        /// </summary>
+        public void CheckBox_Unchecked(object sender, RoutedEventArgs e)
+        {
+            UpdateGUI((() =>
+                    {
+                        int number = -1;
+                        number = GetNumber();
+                        if (number != -1)
+                        {
+                            WorkWithSummaryList.CheckAutoStart(number, false);
+                            br();
+                        }
+                    }));
+        }
+
+        private int GetNumber()
+        {
+            int number = -1;
+            List<WorkerInSummary> Temp = WorkWithSummaryList.Read();
+            for (int i = 0; i < Temp.Count; i++)
+            {
+                if (Temp[i].Name == WorkerName)
+                { 
+                    number = i; break; 
+                }
+            }
+            return number;
+        }
+        #endregion
+        #endregion
+
+        #region ChooseCurProcessor
+
+        private void CheckCPU(bool IsCheck)
+        {
+            CH_12.IsChecked = CH_11.IsChecked = CH_10.IsChecked = CH_9.IsChecked = CH_8.IsChecked = CH_7.IsChecked = CH_6.IsChecked = CH_5.IsChecked = CH_4.IsChecked = CH_3.IsChecked = CH_2.IsChecked = CH_1.IsChecked = IsCheck;
+        }
+
+        private void DisabledCPU()
+        {
+            CH_12.IsEnabled = CH_11.IsEnabled = CH_10.IsEnabled = CH_9.IsEnabled = CH_8.IsEnabled = CH_7.IsEnabled = CH_6.IsEnabled = CH_5.IsEnabled = CH_4.IsEnabled = CH_3.IsEnabled = CH_2.IsEnabled = CH_1.IsEnabled = false;
+        }
+      
+        private void AllCPU_CH_Checked(object sender, RoutedEventArgs e)
+        {
+            CheckCPU(true);
+        }
+
+        private void AllCPU_CH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            CheckCPU(false);
+        }
+        #region Add watch
+        private int CountOFCPU()
+        {
+
+            int Count = 0;
+            int ProcessorCount = Global.ProcessorCount;
+            if (CH_1.IsChecked == true && ProcessorCount > 0)
+            {
+                Count += (int)Math.Pow(2, 0);
+            }
+            if (CH_2.IsChecked == true && ProcessorCount > 1)
+            {
+                Count += (int)Math.Pow(2, 1);
+            }
+            if (CH_3.IsChecked == true && ProcessorCount > 2)
+            {
+                Count += (int)Math.Pow(2, 2);
+            }
+            if (CH_4.IsChecked == true && ProcessorCount > 3)
+            {
+                Count += (int)Math.Pow(2, 3);
+            }
+            if (CH_5.IsChecked == true && ProcessorCount > 4)
+            {
+                Count += (int)Math.Pow(2, 4);
+            }
+            if (CH_6.IsChecked == true && ProcessorCount > 5)
+            {
+                Count += (int)Math.Pow(2, 5);
+            }
+            if (CH_7.IsChecked == true && ProcessorCount > 6)
+            {
+                Count += (int)Math.Pow(2, 6);
+            }
+            if (CH_8.IsChecked == true && ProcessorCount > 7)
+            {
+                Count += (int)Math.Pow(2, 7);
+            }
+            if (CH_9.IsChecked == true && ProcessorCount > 8)
+            {
+                Count += (int)Math.Pow(2, 8);
+            }
+            if (CH_10.IsChecked == true && ProcessorCount > 9)
+            {
+                Count += (int)Math.Pow(2, 9);
+            }
+            if (CH_11.IsChecked == true && ProcessorCount > 10)
+            {
+                Count += (int)Math.Pow(2, 10);
+            }
+            if (CH_12.IsChecked == true && ProcessorCount > 11)
+            {
+                Count += (int)Math.Pow(2, 11);
+            }
+            
+            if(Count>(int)(Math.Pow(2, ProcessorCount)-1))
+                Count = (int)(Math.Pow(2, ProcessorCount)-1);
+            return Count;
+        }
+
+     
+        #endregion
+
+        private void SetProcessCheck()
+        {
+            int counTemp = CounProcc;
+            if (counTemp == Math.Pow(2, Global.ProcessorCount) - 1)
+            {
+                AllCPU_CH.IsChecked = true;
+                return;
+            }
+            if ((counTemp & 1) == 1)
+            {
+                CH_1.IsChecked = true;
+            }
+            if ((counTemp & 2) == 2)
+            {
+                CH_2.IsChecked = true;
+            }
+            if ((counTemp & 4) == 4)
+            {
+                CH_3.IsChecked = true;
+            }
+            if ((counTemp & 8) == 8)
+            {
+                CH_4.IsChecked = true;
+            }
+            if ((counTemp & 16) == 16)
+            {
+                CH_5.IsChecked = true;
+            }
+            if ((counTemp & 32) == 32)
+            {
+                CH_6.IsChecked = true;
+            }
+            if ((counTemp & 64) == 64)
+            {
+                CH_7.IsChecked = true;
+            }
+            if ((counTemp & 128) == 128)
+            {
+                CH_8.IsChecked = true;
+            }
+            if ((counTemp & 256) == 256)
+            {
+                CH_9.IsChecked = true;
+            }
+            if ((counTemp & 512) == 512)
+            {
+                CH_10.IsChecked = true;
+            }
+            if ((counTemp & 1024) == 1024)
+            {
+                CH_11.IsChecked = true;
+            }
+            if ((counTemp & 2048) == 2048)
+            {
+                CH_12.IsChecked = true;
+            }
+        }
+        
+        #region For ProcessorAffinity
+
+        private void CH_1_Checked(object sender, RoutedEventArgs e)
+        {
+            int CountProce = -1;
+            lock (ForLockCounProcc)
+            {
+                CounProcc = this.CountOFCPU();
+
+                if (CounProcc == 0)
+                {
+                    if (MainProc != null && !MainProc.HasExited)
+                    {
+                        AllCPU_CH.IsChecked = true;
+                        CounProcc = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
+                    }
+
+                }
+
+                if (CounProcc == Math.Pow(2, Global.ProcessorCount) - 1)
+                {
+                    AllCPU_CH.Checked -= new RoutedEventHandler(AllCPU_CH_Checked);
+                    AllCPU_CH.IsChecked = true;
+                    AllCPU_CH.Checked += new RoutedEventHandler(AllCPU_CH_Checked);
+                }
+                else
+                {
+                    if (AllCPU_CH.IsChecked == true)
+                    {
+                        AllCPU_CH.Unchecked -= new RoutedEventHandler(AllCPU_CH_Unchecked);
+                        AllCPU_CH.IsChecked = false;
+                        AllCPU_CH.Unchecked += new RoutedEventHandler(AllCPU_CH_Unchecked);
+                    }
+                }
+                CountProce = CounProcc;
+            }
+            if (MainProc != null && !MainProc.HasExited)
+            {
+                MainProc.ProcessorAffinity = (IntPtr)CountProce;
+            }
+        }
+        #endregion
+        #endregion
+
+        #region EnableCPUMining
+        private void EnableCPUCB_Checked(object sender, RoutedEventArgs e)
+        {
+            CountThreadCPUMiningCB.IsEnabled = true;
+            EnbaleCPU = true;
+        }
+
+        private void EnableCPUCB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            CountThreadCPUMiningCB.IsEnabled = false;
+            EnbaleCPU = false;
+        }
+        #endregion
+
+        #region LiteCoin
+        private void EnableLiteCoinCB_Checked(object sender, RoutedEventArgs e)
+        {
+            IsScrypt = true;
+            DefaultSetCH_Cg.IsChecked = true;
+            DefaultSetCH_Cg.IsEnabled = false;
+        }
+
+        private void EnableLiteCoinCB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            IsScrypt = false;
+            DefaultSetCH_Cg.IsEnabled = true;
+        }
+        #endregion
+      
+        #region CountThreadCPUMining
+        private void CountThreadCPUMiningCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            CPUThreadsCount = CountThreadCPUMiningCB.SelectedIndex + 1;
+        }
+        #endregion
+        
+        #endregion
+
+        #region SMTP
+        private void SendMessageCB_Unchecked(object sender, RoutedEventArgs e)
+        {
+            SMTPDataGrid.Visibility = Visibility.Hidden;
+        }
+
+        private void SendMessageCB_Checked(object sender, RoutedEventArgs e)
+        {
+            SMTPDataGrid.Visibility = Visibility.Visible;
+        }
+
+        private void AllEmailCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            EmailYetSend = false;
+            if (AllEmailCombo.SelectedIndex < AllEmails.Length)
+            {
+                SMTPServer.IsEnabled = SMTPPort.IsEnabled = false;
+                SMTPServer.Text = Servers[AllEmailCombo.SelectedIndex];
+                SMTPPort.Text = Ports[AllEmailCombo.SelectedIndex];
+            }
+            else
+            {
+                SMTPServer.IsEnabled = SMTPPort.IsEnabled = true;
+            }
+        }
+        #endregion
+        #region
+        public static sbyte FindInMas(string poolName)
+        {
+            for (sbyte i = 0; i < PoolNameGl.Length; i++)
+            {
+                if (String.Compare(PoolNameGl[i], poolName) == 0)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+        private void SetCombo()
+        {
+          
+            try
+            {
+                int NumItem, i;
+                for (i = 0; i <= 10; i++)
+                {
+                    NumItem = (int)Math.Pow(2, i);
+                    WorksizeCB.Items.Add(NumItem);
+                    WorksizeCB_CG.Items.Add(NumItem);
+                }
+
+                WorksizeCB_CG.Items.Add(defaultST);
+                VectorCB_CG.Items.Add(defaultST);
+                
+                foreach (string Type in PoolNameForCB)
+                {
+                    PoolNameCB.Items.Add(Type);
+                }
+                foreach (string st in AllEmails)
+                {
+                    AllEmailCombo.Items.Add(st);
+                }
+                AllEmailCombo.Items.Add("New");
+            }
+            catch (Exception)
+            {
+                throw new Exception("SetCombo");
+            }
+        }
+        #endregion
+    }
+}
