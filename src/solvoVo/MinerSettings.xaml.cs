@@ -58,6 +58,16 @@ namespace solvoVo
                 LogFile.Add("SetMiningParametrsAndStartMine3");
             }
         }
+        public void StartOptimal(string user, string password, string pool, string port)
+        {
+            IsOptimal = true;
+            PoolPrTB.Text = pool;
+            PortPrTB.Text = port;
+            bool wasStarted = IsStart;
+            SetMiningParametrs(user, password, NumberVideoGlobal);
+            if (!wasStarted && IsStart)
+                MainStart(ref IsStart, StartStopBT, false);
+        }
         private void EnableFalse()
         {
             try

@@ -1,4 +1,5 @@
 using ATI.ADL;
+using solvoVo;
 using System;
 using System.Collections.Generic;
 using System.Windows;

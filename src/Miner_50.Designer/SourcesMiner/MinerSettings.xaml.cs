@@ -325,6 +325,71 @@ namespace solvoVo
 
         }
 
+        private void CheckMinerExe()
+        {
+            string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
+            for (int i = 0; i < FoldersMiner.Length; i++)
+            {
+                if (System.IO.File.Exists(path + "\\" + FolderWithAllMiner + "\\" + FoldersMiner[i] + "\\" + Global.AllMinerExe[i]))
+                    ExeCB.Items.Add(Global.AllMinerExe[i].Replace(".exe", ""));
+            }
+            if (!ExeCB.Items.Contains(Global.AllMinerExe[(int)MinerEXE.Poclbm].Replace(".exe", "")) && SetNoPoclbm != null)
+                SetNoPoclbm();
+            if (ExeCB.Items.Count == 0)
+            {
+                if (CloseMainWind != null)
+                    CloseMainWind(Global.AllPhrases["No_Miner_Text"].ToString());
+                return;
+            }
+            ExeCB.SelectedIndex = 0;
+        }
+
+        #region Events for the main window
+        private void OnMiningStarting()
+        {
+            if (ChangeWaitEvent != null)
+                ChangeWaitEvent(WorkerName + ": " + ReadySt);
+        }
+
+        private void OnMiningStopping()
+        {
+            if (PleaseWaitEvent != null)
+                PleaseWaitEvent();
+        }
+
+        private void OnHidePayout()
+        {
+            if (HideRegistrInMainWind != null)
+                HideRegistrInMainWind();
+        }
+
+        private void OnCloseApp(string message)
+        {
+            if (CloseMainWind != null)
+                CloseMainWind(message);
+        }
+
+        private void OnShowError(string message)
+        {
+            if (ChangeWaitEvent != null)
+                ChangeWaitEvent(WorkerName + ": " + message);
+        }
+
+        private void OnNewOutputLine(string line)
+        {
+            if (AddInGlobalConsole != null)
+                AddInGlobalConsole(WorkerName + "  " + line);
+            if (ZeroHow != null)
+                ZeroHow();
+        }
+
+        private void br()
+        {
+            if (UpdateSummary != null)
+                UpdateSummary();
+        }
+        #endregion
+
         #endregion
 
          #region Separator

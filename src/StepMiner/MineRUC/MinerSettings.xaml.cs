@@ -128,7 +128,7 @@ namespace solvoVo
                     EnableCPUCB.IsChecked = (Int32.Parse(paramm[i++]) == 1) ? true : false; 
                     int countThread = Int32.Parse(paramm[i++]);
                     if(countThread >= 1)
-                        CountThreadCPUMiningCB.SelectedIndex = countThread;
+                        CountThreadCPUMiningCB.SelectedIndex = countThread - 1;
                     else
                         CountThreadCPUMiningCB.SelectedIndex = CountThreadCPUMiningCB.Items.Count - 1;
                     EnableLiteCoinCB.IsChecked = (Int32.Parse(paramm[i++]) == 1) ? true : false;

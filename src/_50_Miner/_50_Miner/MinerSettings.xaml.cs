@@ -26,7 +26,7 @@ namespace solvoVo
                         MinerSettings.AllPool._meltevo.RootObject s_meltevo = MinerSettings.AllPool._meltevo.GetStats(API_Key);
                         if (s_meltevo != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, s_meltevo.user.confirmed_rewards);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, s_meltevo.user.confirmed_rewards);
                             this.CommonFunc(s_meltevo.user.confirmed_rewards);
                         }
                     }
@@ -41,7 +41,7 @@ namespace solvoVo
                         MinerSettings.AllPool.DeepBit.RootObject DeepBit = MinerSettings.AllPool.DeepBit.GetStats(API_Key);
                         if (DeepBit != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, DeepBit.confirmed_reward);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, DeepBit.confirmed_reward);
                             this.CommonFunc(DeepBit.confirmed_reward);
                         }
                     }
@@ -56,7 +56,7 @@ namespace solvoVo
                         MinerSettings.AllPool.Slush.RootObject Slush = MinerSettings.AllPool.Slush.GetStats(API_Key);
                         if (Slush != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, Slush.confirmed_reward_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, Slush.confirmed_reward_double);
                             this.CommonFunc(Slush.confirmed_reward_double);
                         }
                     }
@@ -71,7 +71,7 @@ namespace solvoVo
                         MinerSettings.AllPool.BTCGuild.RootObject BTCGuild = MinerSettings.AllPool.BTCGuild.GetStats(API_Key);
                         if (BTCGuild != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, BTCGuild.user.total_rewards);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCGuild.user.total_rewards);
                             this.CommonFunc(BTCGuild.user.total_rewards);
                         }
                     }
@@ -86,7 +86,7 @@ namespace solvoVo
                         MinerSettings.AllPool.Ozco.RootObject Ozco = MinerSettings.AllPool.Ozco.GetStats(API_Key);
                         if (Ozco != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, Ozco.user.completed_payout_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, Ozco.user.completed_payout_double);
                             this.CommonFunc(Ozco.user.completed_payout_double);
                         }
                     }
@@ -101,7 +101,7 @@ namespace solvoVo
                         MinerSettings.AllPool.Eclips.RootObject Eclips = MinerSettings.AllPool.Eclips.GetUserStats(API_Key);
                         if (Eclips != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, Eclips.data.user.confirmed_rewards_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, Eclips.data.user.confirmed_rewards_double);
                             this.CommonFunc(Eclips.data.user.confirmed_rewards_double);
                         }
                     }
@@ -116,7 +116,7 @@ namespace solvoVo
                         MinerSettings.AllPool.BTCClockers.RootObject BTCClockers = MinerSettings.AllPool.BTCClockers.GetUserStats(API_Key);
                         if (BTCClockers != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, BTCClockers.balance);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCClockers.balance);
                             this.CommonFunc(BTCClockers.balance);
                         }
                     }
@@ -131,7 +131,7 @@ namespace solvoVo
                         MinerSettings.AllPool.BTCMine.UserStats BTCMine = MinerSettings.AllPool.BTCMine.GetUserStats(API_Key);
                         if (BTCMine != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, BTCMine.total_bounty);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCMine.total_bounty);
                             this.CommonFunc(BTCMine.total_bounty);
                         }
                     }
@@ -146,7 +146,7 @@ namespace solvoVo
                         MinerSettings.AllPool.MtRed.RootObject MtRed = MinerSettings.AllPool.MtRed.GetStats(API_Key);
                         if (MtRed != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, MtRed.balance_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, MtRed.balance_double);
                             this.CommonFunc(MtRed.balance_double);
                         }
                     }
@@ -161,7 +161,7 @@ namespace solvoVo
                         MinerSettings.AllPool.ABCPool.RootObject ABCPool = MinerSettings.AllPool.ABCPool.GetStats(API_Key);
                         if (ABCPool != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, ABCPool.confirmed_rewards);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, ABCPool.confirmed_rewards);
                             this.CommonFunc(ABCPool.confirmed_rewards);
                         }
                     }
@@ -176,7 +176,7 @@ namespace solvoVo
                         MinerSettings.AllPool.Mkalinin.RootObject mak = MinerSettings.AllPool.Mkalinin.GetUserStats(API_Key);
                         if (mak != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, mak.confirmed_rewards_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, mak.confirmed_rewards_double);
                             this.CommonFunc(mak.confirmed_rewards_double);
                         }
                     }
@@ -191,7 +191,7 @@ namespace solvoVo
                         MinerSettings.AllPool.Itzod.User mak = MinerSettings.AllPool.Itzod.GetUserStats(API_Key);
                         if (mak != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, mak.account_stat.user_balance_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, mak.account_stat.user_balance_double);
                             this.CommonFunc(mak.account_stat.user_balance_double);
                         }
                     }
@@ -206,7 +206,7 @@ namespace solvoVo
                         MinerSettings.AllPool.TripleMining.RootObject TripleMining = MinerSettings.AllPool.TripleMining.GetStats(API_Key);
                         if (TripleMining != null)
                         {
-                            WorkWithSummaryList.AddBalance(MinerSettings.NumberInSummaryList, TripleMining.confirmed_reward_double);
+                            WorkWithSummaryList.AddBalance(NumberInSummaryList, TripleMining.confirmed_reward_double);
                             this.CommonFunc(TripleMining.confirmed_reward_double);
                         }
                     }

@@ -12,7 +12,6 @@ using System.Management;
 using System.Net.Mail;
 using Microsoft.Win32.TaskScheduler;
 using Loya;
-using MyCryptoMiner;
 using Loya.Dameer;
 using System.Security.Permissions;
 using System.Security.Principal;
@@ -108,6 +107,219 @@ namespace solvoVo
             {
                 LogFile.Add("SetCgminerExe", 1);
             }
+        }
+        #endregion
+
+        #region Pools
+        private void UserPrTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            UserPrL = UserPrTB.Text;
+        }
+
+        private void PasswPrTB_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            PasswPrL = PasswPrTB.Password;
+        }
+
+        private void PoolPrTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PoolPrL = PoolPrTB.Text;
+        }
+
+        private void PortPrTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PortPrL = PortPrTB.Text;
+        }
+
+        private void UserSecTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            UserSecL = UserSecTB.Text;
+        }
+
+        private void PasswSecTB_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            PasswSecL = PasswSecTB.Password;
+        }
+
+        private void PoolSecTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PoolSecL = PoolSecTB.Text;
+        }
+
+        private void PortSecTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PortSecL = PortSecTB.Text;
+        }
+        #endregion
+
+        #region Miner and device
+        private void ExeCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                if (ExeCB.SelectedItem == null)
+                    return;
+                CurMiner = ExeCB.SelectedItem + ".exe";
+                int miner = Array.IndexOf(Global.AllMinerExe, CurMiner);
+                CurFolder = FolderWithAllMiner + "\\" + FoldersMiner[miner];
+                bool cg = miner == (int)MinerEXE.Cgminer;
+                AdvCgminer.Visibility = cg && DefaultSetCH_Cg.IsChecked != true ? Visibility.Visible : Visibility.Hidden;
+                MiningOnCPUandLiteSP.Visibility = ChooseDeviceCGminer.Visibility = AddDevInCgminer.Visibility = DefaultSetCH_Cg.Visibility = DefaultTB.Visibility = cg ? Visibility.Visible : Visibility.Collapsed;
+                AdvPropGR2.Visibility = cg ? Visibility.Collapsed : Visibility.Visible;
+                PoolsSettingPoclbmGR.Visibility = miner == (int)MinerEXE.Poclbm ? Visibility.Visible : Visibility.Collapsed;
+                BlockUfasoft.Visibility = CurMiner == Ufa64Exe ? Visibility.Visible : Visibility.Collapsed;
+                FillDeviceCB();
+
+                int j = ExeCB.SelectedIndex;
+                if (j < VectorsBMas.Length)
+                    VectorsCH.IsChecked = VectorsB = VectorsBMas[j];
+                if (j < AgressionLMas.Length && AgressionLMas[j] != -1)
+                    AgrCB.SelectedIndex = AgressionLMas[j];
+                if (j < WorksizeLMasInt.Length)
+                    WorksizeCB.SelectedIndex = WorksizeLMasInt[j];
+            }
+            catch (Exception)
+            {
+                LogFile.Add("ExeCB_SelectionChanged", 1);
+            }
+        }
+
+        private void DeviceCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                bool withSelectAll = CurMiner == Global.AllMinerExe[2] || CurMiner == Global.AllMinerExe[4];
+                DeviceSelectItem = withSelectAll ? DeviceCB.SelectedIndex - 1 : DeviceCB.SelectedIndex;
+                PlatformNumb = 0;
+                DeviceNumb = DeviceSelectItem;
+                DeviceL = DeviceSelectItem == -1 ? "" : DeviceSelectItem.ToString();
+                ChooseDeviceCGminer.IsChecked = AllDevCgminer.Contains(DeviceCB.SelectedIndex);
+            }
+            catch (Exception)
+            {
+                LogFile.Add("DeviceCB_SelectionChanged", 1);
+            }
+        }
+        #endregion
+
+        #region Proxy, poclbm, phoenix, diablo and ufasoft options
+        private void ProxyCH_Checked(object sender, RoutedEventArgs e)
+        {
+            IsProxy = true;
+            ProxyIpTextB.IsEnabled = PortProxyTextB.IsEnabled = true;
+        }
+
+        private void ProxyCH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            IsProxy = false;
+            ProxyIpTextB.IsEnabled = PortProxyTextB.IsEnabled = false;
+        }
+
+        private void IpTextB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            ProxyIpTextL = ProxyIpTextB.Text;
+        }
+
+        private void PortProxyTextB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            PortProxyL = PortProxyTextB.Text;
+        }
+
+        private void HD5CH_Checked(object sender, RoutedEventArgs e)
+        {
+            HD5B = true;
+        }
+
+        private void HD5CH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            HD5B = false;
+        }
+
+        private void VectorsCH_Checked(object sender, RoutedEventArgs e)
+        {
+            SetVectorsB(true);
+        }
+
+        private void VectorsCH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            SetVectorsB(false);
+        }
+
+        private void SetVectorsB(bool on)
+        {
+            VectorsB = on;
+            if (ExeCB.SelectedIndex >= 0 && ExeCB.SelectedIndex < VectorsBMas.Length)
+                VectorsBMas[ExeCB.SelectedIndex] = on;
+        }
+
+        private void FastloopCH_Checked(object sender, RoutedEventArgs e)
+        {
+            FastLoopB = true;
+        }
+
+        private void FastloopCH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            FastLoopB = false;
+        }
+
+        private void VectorsDiabloTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            VectrosDiabloL = VectorsDiabloTB.Text;
+        }
+
+        private void AgrCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            AgressionL = AgrCB.SelectedItem == null ? "" : AgrCB.SelectedItem.ToString();
+            if (ExeCB.SelectedIndex >= 0 && ExeCB.SelectedIndex < AgressionLMas.Length)
+                AgressionLMas[ExeCB.SelectedIndex] = AgrCB.SelectedIndex;
+        }
+
+        private void KernelCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            KernelPhoenixInt = KernelCB.SelectedIndex;
+            KernelL = KernelCB.SelectedItem == null ? "" : KernelCB.SelectedItem.ToString();
+        }
+
+        private void WorksizeCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            WorksizeL = WorksizeCB.SelectedItem == null ? "" : WorksizeCB.SelectedItem.ToString();
+            if (ExeCB.SelectedIndex >= 0 && ExeCB.SelectedIndex < WorksizeLMasInt.Length)
+                WorksizeLMasInt[ExeCB.SelectedIndex] = WorksizeCB.SelectedIndex;
+        }
+
+        private void NumbThrCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            NumbThrCPUL = NumbThrCB.SelectedIndex + 1;
+        }
+
+        private void TemVideoTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            int.TryParse(TemVideoTB.Text, out TempVideoUfaL);
+        }
+
+        private void DontUseCH_Checked(object sender, RoutedEventArgs e)
+        {
+            DontUseVideoUfaL = true;
+        }
+
+        private void DontUseCH_Unchecked(object sender, RoutedEventArgs e)
+        {
+            DontUseVideoUfaL = false;
+        }
+
+        private void TolerancePoclbm_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TolerL = TolerancePoclbmTB.Text;
+        }
+
+        private void FallBackTB_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            FallBackL = FallBackTB.Text;
+        }
+
+        private void TimeFallBackCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            TimeFallBack = TimeFallBackCB.SelectedIndex;
         }
         #endregion
 
@@ -736,7 +948,19 @@ namespace solvoVo
                 }
 
                 WorksizeCB_CG.Items.Add(defaultST);
+                foreach (int vectors in new int[] { 1, 2, 4 })
+                    VectorCB_CG.Items.Add(vectors);
                 VectorCB_CG.Items.Add(defaultST);
+                foreach (string kernel in new string[] { "poclbm", "phatk", "diakgcn", "diablo", "scrypt" })
+                    KernelCB_CG.Items.Add(kernel);
+                foreach (string kernel in new string[] { "phatk", "phatk2", "poclbm" })
+                    KernelCB.Items.Add(kernel);
+                for (i = 1; i <= 13; i++)
+                    AgrCB.Items.Add(i);
+                AgrCB.SelectedIndex = 4;
+                for (i = 1; i <= Global.ProcessorCount; i++)
+                    NumbThrCB.Items.Add(i);
+                NumbThrCB.SelectedIndex = NumbThrCB.Items.Count - 1;
                 
                 foreach (string Type in PoolNameForCB)
                 {

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace solvoVo
+{
+    public partial class MainWindow : Window
+    {
+        private List<MinerSettings> Workers = new List<MinerSettings>();
+        private _solvoVo.ControlVideo Overclock;
+        private PayOutWind payOutWind;
+        private SettingsWind settingsWind;
+        private CgminerSettingsWindow cgminerWind;
+        private MesWindow mesWind;
+        private bool IsPoclbm = true;
+        private bool IsClosing;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            SelectAndLoadAndAplySetting.GetInstance().FormXAML = this;
+            PasswordL.Text = Global.AllPhrases["Password_MinerUC_Text"].ToString();
+            PayoutBT.Content = Global.AllPhrases["Payout_Text"].ToString();
+            SettingsBT.Content = Global.AllPhrases["Sheduler_Title_Settings_Text"].ToString();
+            Overclock = new _solvoVo.ControlVideo(ShowMes);
+            OverclockTab.Content = Overclock;
+            CreateWorkers();
+            if (!SelectAndLoadAndAplySetting.GetInstance().LoadAndAply(Workers))
+                FirstStart();
+            RefreshSummary();
+        }
+
+        // one worker tab per video card, one tab when there is none
+        private void CreateWorkers()
+        {
+            for (int i = 0; i < Math.Max(1, Global.NamesVideo.Count); i++)
+            {
+                string name = "Worker " + (i + 1);
+                MinerSettings worker = new MinerSettings(CloseWithMessage, i, HidePayout, NoPoclbm, name, AddInSummaryConsole, RefreshSummary,
+                                                         false, ClearStatus, ClearStatus, ShowStatus);
+                Workers.Add(worker);
+                MainTabControl.Items.Insert(i + 1, new TabItem { Header = name, Content = worker });
+            }
+        }
+
+        // no saved settings: every worker starts on cgminer, falling back to poclbm where only NVIDIA cards are
+        private void FirstStart()
+        {
+            Global.OnlyNvidiaAndNosSettings = IsPoclbm && Global.NamesVideo.Count != 0 && Global.NamesVideo.TrueForAll(n => n.Contains("NVIDIA"));
+            foreach (MinerSettings worker in Workers)
+                worker.SetCgminerExe();
+        }
+
+        private void ShowMes(string title, string mes, params int[] sizes)
+        {
+            mesWind = new MesWindow(title, mes, sizes);
+            mesWind.Show();
+        }
+
+        private void CloseWithMessage(string message)
+        {
+            if (IsClosing)
+                return;
+            IsClosing = true;
+            ShowMes(Global.AllPhrases["Title_Message_Window_Text"].ToString(), message);
+            Dispatcher.BeginInvoke(new Action(Close));
+        }
+
+        private void HidePayout()
+        {
+            if (payOutWind != null && payOutWind.IsVisible)
+                payOutWind.Close();
+        }
+
+        private void NoPoclbm()
+        {
+            IsPoclbm = false;
+        }
+
+        private void AddInSummaryConsole(string line)
+        {
+            SummaryConsoleTB.AppendText(line + "\n");
+            SummaryConsoleTB.ScrollToEnd();
+            RefreshSummary();
+        }
+
+        private void RefreshSummary()
+        {
+            SummaryDG.ItemsSource = WorkWithSummaryList.Read();
+        }
+
+        private void ClearStatus()
+        {
+            StatusTB.Text = "";
+        }
+
+        private void ShowStatus(string text)
+        {
+            StatusTB.Text = text;
+        }
+
+        private void ReturnToDefault()
+        {
+            foreach (MinerSettings worker in Workers)
+            {
+                worker.StopFromMainWin();
+                MainTabControl.Items.Remove(worker.Parent);
+            }
+            Workers.Clear();
+            WorkWithSummaryList.Clear();
+            SelectAndLoadAndAplySetting.GetInstance().Forget();
+            CreateWorkers();
+            FirstStart();
+            RefreshSummary();
+        }
+
+        private void StartOptimal(string user, string password, string pool, string port)
+        {
+            foreach (MinerSettings worker in Workers)
+                worker.StartOptimal(user, password, pool, port);
+        }
+
+        private void PayoutBT_Click(object sender, RoutedEventArgs e)
+        {
+            HidePayout();
+            payOutWind = new PayOutWind(EmailTB.Text, PasswordPB.Password);
+            payOutWind.Show();
+        }
+
+        private void SettingsBT_Click(object sender, RoutedEventArgs e)
+        {
+            if (settingsWind != null && settingsWind.IsVisible)
+                settingsWind.Close();
+            settingsWind = new SettingsWind(ReturnToDefault, StartOptimal);
+            settingsWind.Show();
+        }
+
+        private void CgminerBT_Click(object sender, RoutedEventArgs e)
+        {
+            MainTabControl.IsEnabled = false;
+            cgminerWind = new CgminerSettingsWindow();
+            cgminerWind.Show();
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            IsClosing = true;
+            SelectAndLoadAndAplySetting.GetInstance().Save(Workers);
+            foreach (MinerSettings worker in Workers)
+                worker.StopFromMainWin();
+            Overclock.Destroy();
+        }
+    }
+}
