@@ -17,7 +17,7 @@ namespace solvoVo
         private string Email;
         private string Password;
         private string ApiKey;
-        private string BaseAdr = ConfigurationManager.AppSettings["PoolApiAddress"];
+        private static readonly string BaseAdr = ConfigurationManager.AppSettings["PoolApiAddress"];
 
         public APISimpleCl(Global.ForErrorMesWhenWorkWithApi err, string email, string password)
         {

@@ -133,7 +133,7 @@ namespace ATI.ADL
                 info.ADLAdapterInfo[i].DriverPathExt = Adapters[i].DriverPath;
             }
             if (size < Marshal.SizeOf(info)) return ADL_ERR;
-            Marshal.StructureToPtr(info, buffer, true);
+            Marshal.StructureToPtr(info, buffer, false);
             return ADL_OK;
         };
 
