@@ -96,7 +96,7 @@ namespace solvoVo.Tests
                 for (int s = 0; s < 60 && Switched == 0; s++)
                     Thread.Sleep(1000);
                 Assert.Equal(1, Switched);
-                Assert.Equal(0, Replies.Count);
+                Assert.Empty(Replies);
             }
             finally
             {

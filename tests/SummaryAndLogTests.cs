@@ -68,7 +68,7 @@ namespace solvoVo.Tests
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), "AllPhrases\\[\"(\\w+)\"\\]").Cast<Match>())
                 .Select(m => m.Groups[1].Value).Distinct().ToList();
             Assert.True(keys.Count > 100);
-            Assert.Empty(keys.Where(k => !(Global.AllPhrases[k] is string)));
+            Assert.DoesNotContain(keys, k => !(Global.AllPhrases[k] is string));
         }
     }
 }

@@ -78,7 +78,7 @@ namespace ATI.ADL
         {
             public string Name, DriverPath;
             public ADLODPerformanceLevel[] Levels, DefaultLevels;
-            public int Fan = 40, DefaultFan = 40, Power, DefaultPower, Temperature = 65000, Activity = 99;
+            public int Fan = 40, DefaultFan = 40, Power = 0, DefaultPower = 0, Temperature = 65000, Activity = 99;
         }
 
         private static List<SimAdapter> Adapters = new List<SimAdapter>();
