@@ -38,7 +38,7 @@ namespace solvoVo
         public delegate void UpdateSummary();
         public delegate void ZeroPleaseWaitDeleg();
         public delegate void ZeroHowSecondNoConnect();
-        public delegate void ChangePleaseWaitDeleg(string text);
+        public delegate void ChangePleaseWaitDeleg(string text, bool isPleaseWait);
 
         public static Hashtable AllPhrases = new Hashtable();
 

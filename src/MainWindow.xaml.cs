@@ -15,6 +15,7 @@ namespace solvoVo
         private MesWindow mesWind;
         private bool IsPoclbm = true;
         private bool IsClosing;
+        private bool IsPleaseWait;
 
         public MainWindow()
         {
@@ -38,7 +39,7 @@ namespace solvoVo
             {
                 string name = "Worker " + (i + 1);
                 MinerSettings worker = new MinerSettings(CloseWithMessage, i, HidePayout, NoPoclbm, name, AddInSummaryConsole, RefreshSummary,
-                                                         false, ClearStatus, ClearStatus, ShowStatus);
+                                                         false, ZeroPleaseWait, ClearStatus, ShowStatus);
                 Workers.Add(worker);
                 MainTabControl.Items.Insert(i + 1, new TabItem { Header = name, Content = worker });
             }
@@ -95,9 +96,17 @@ namespace solvoVo
             StatusTB.Text = "";
         }
 
-        private void ShowStatus(string text)
+        private void ZeroPleaseWait()
+        {
+            if (IsPleaseWait)
+                ClearStatus();
+        }
+
+        // a worker's "please wait" or its miner's error
+        private void ShowStatus(string text, bool isPleaseWait)
         {
             StatusTB.Text = text;
+            IsPleaseWait = isPleaseWait;
         }
 
         private void ReturnToDefault()

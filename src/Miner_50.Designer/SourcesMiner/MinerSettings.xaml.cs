@@ -347,14 +347,16 @@ namespace solvoVo
         #region Events for the main window
         private void OnMiningStarting()
         {
+            if (ZeroHow != null)
+                ZeroHow();
             if (ChangeWaitEvent != null)
-                ChangeWaitEvent(WorkerName + ": " + ReadySt);
+                ChangeWaitEvent(WorkerName + ": " + ReadySt, true);
         }
 
         private void OnMiningStopping()
         {
-            if (PleaseWaitEvent != null)
-                PleaseWaitEvent();
+            if (ZeroHow != null)
+                ZeroHow();
         }
 
         private void OnHidePayout()
@@ -372,15 +374,15 @@ namespace solvoVo
         private void OnShowError(string message)
         {
             if (ChangeWaitEvent != null)
-                ChangeWaitEvent(WorkerName + ": " + message);
+                ChangeWaitEvent(WorkerName + ": " + message, false);
         }
 
         private void OnNewOutputLine(string line)
         {
             if (AddInGlobalConsole != null)
                 AddInGlobalConsole(WorkerName + "  " + line);
-            if (ZeroHow != null)
-                ZeroHow();
+            if (PleaseWaitEvent != null && line != ReadySt)
+                PleaseWaitEvent();
         }
 
         private void br()
