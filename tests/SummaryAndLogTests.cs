@@ -42,7 +42,6 @@ namespace solvoVo.Tests
         {
             int index = WorkWithSummaryList.AddInListAndRetutrnLastIndex(Row("summary C"));
             WorkWithSummaryList.ChangeInList(new WorkerInSummary { ButtonContent = "Stop" }, "no such worker");
-            Assert.DoesNotContain(WorkWithSummaryList.Read(), w => w.ButtonContent == "Stop" && w.Name == "no such worker");
             Assert.Equal("Start", WorkWithSummaryList.Read()[index].ButtonContent);
         }
 

@@ -143,6 +143,7 @@ namespace solvoVo
             DefaultSetCH_Cg.Checked += DefaultSetCH_Cg_Checked;
             DefaultSetCH_Cg.Unchecked += DefaultSetCH_Cg_Unchecked;
             DefaultTB = AddTo(AdvPropGR1, new TextBlock());
+            DefaultTB.MouseLeftButtonDown += TextBlock_MouseLeftButtonDown;
 
             // Cgminer tuning
             AdvCgminer = AddTo(AdvancedGR, new Grid());
@@ -169,18 +170,22 @@ namespace solvoVo
             FailOverChB.Checked += FailOverChB_Checked;
             FailOverChB.Unchecked += FailOverChB_Unchecked;
             FailOverTB = AddTo(AdvCgminer, new TextBlock());
+            FailOverTB.MouseLeftButtonDown += FailOverTB_MouseLeftButtonDown;
             NetDelayChB = AddTo(AdvCgminer, new CheckBox());
             NetDelayChB.Checked += NetDelayChB_Checked;
             NetDelayChB.Unchecked += NetDelayChB_Unchecked;
             NetDelayTB = AddTo(AdvCgminer, new TextBlock());
+            NetDelayTB.MouseLeftButtonDown += NetDelayTB_MouseLeftButtonDown;
             NoPoolDisableChB = AddTo(AdvCgminer, new CheckBox());
             NoPoolDisableChB.Checked += NoPoolDisableChB_Checked;
             NoPoolDisableChB.Unchecked += NoPoolDisableChB_Unchecked;
             NoPoolDisableTB = AddTo(AdvCgminer, new TextBlock());
+            NoPoolDisableTB.MouseLeftButtonDown += NoPoolDisableTB_MouseLeftButtonDown;
             NoRestartGPUChB = AddTo(AdvCgminer, new CheckBox());
             NoRestartGPUChB.Checked += NoRestartGPUChB_Checked;
             NoRestartGPUChB.Unchecked += NoRestartGPUChB_Unchecked;
             NoRestartGPUTB = AddTo(AdvCgminer, new TextBlock());
+            NoRestartGPUTB.MouseLeftButtonDown += NoRestartGPUTB_MouseLeftButtonDown;
             RefreshTimeText_Cg = AddTo(AdvCgminer, new TextBlock());
             RefreshTime_Cg = AddTo(AdvCgminer, new TextBox());
             RefreshTime_Cg.TextChanged += RefreshTime_Cg_TextChanged;
@@ -257,6 +262,7 @@ namespace solvoVo
             ProxyCH_Cg.Checked += ProxyCH_Cg_Checked;
             ProxyCH_Cg.Unchecked += ProxyCH_Cg_Unchecked;
             ProxyTB_ = AddTo(SettingsCgminer_2, new TextBlock());
+            ProxyTB_.MouseLeftButtonDown += ProxyTB__MouseLeftButtonDown;
             ProxyIpTextB_Cg = AddTo(SettingsCgminer_2, new TextBox());
             ProxyIpTextB_Cg.TextChanged += ProxyIpTextB_Cg_TextChanged;
             PortProxyTextB_Cg = AddTo(SettingsCgminer_2, new TextBox());
