@@ -53,6 +53,7 @@ namespace solvoVo.Tests
                 Assert.StartsWith("STATUS=S", line);
                 Assert.Contains("GPU=1,Enabled=Y,Status=Alive", line);
                 Assert.Contains("PGA=0,Enabled=Y,Status=Alive", line);
+                WaitFor(l => true); // the counter is zeroed after each reply is handed on
                 Assert.True(Zeroed > 0);
             }
             finally
