@@ -206,8 +206,10 @@ namespace solvoVo
             for (int i = 0; i < Global.ProcessorCount; i++)
             {
                 CountThreadCPUMiningCB.Items.Add(i + 1);
+                NumbThrCB.Items.Add(i + 1);
             }
             CountThreadCPUMiningCB.SelectedIndex = CountThreadCPUMiningCB.Items.Count - 1;
+            NumbThrCB.SelectedIndex = NumbThrCB.Items.Count - 1;
         }
 
         private void InitCountCPU()

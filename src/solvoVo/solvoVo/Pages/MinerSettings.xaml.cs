@@ -958,9 +958,6 @@ namespace solvoVo
                 for (i = 1; i <= 13; i++)
                     AgrCB.Items.Add(i);
                 AgrCB.SelectedIndex = 4;
-                for (i = 1; i <= Global.ProcessorCount; i++)
-                    NumbThrCB.Items.Add(i);
-                NumbThrCB.SelectedIndex = NumbThrCB.Items.Count - 1;
                 
                 foreach (string Type in PoolNameForCB)
                 {
