@@ -16,7 +16,7 @@ namespace solvoVo
                 {
                     int sep = line.IndexOf('=');
                     if (sep > 0)
-                        Global.AllPhrases[line.Substring(0, sep).Trim()] = line.Substring(sep + 1).Replace("\\n", "\n");
+                        Global.AllPhrases[line.Substring(0, sep).Trim()] = line.Substring(sep + 1);
                 }
             }
             catch (Exception)

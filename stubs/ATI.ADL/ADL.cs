@@ -140,7 +140,7 @@ namespace ATI.ADL
         public static ADL_Adapter_Active_Get ADL_Adapter_Active_Get = delegate (int index, ref int active)
         {
             active = Get(index) != null ? 1 : 0;
-            return Get(index) != null ? ADL_OK : ADL_ERR;
+            return active == 1 ? ADL_OK : ADL_ERR;
         };
 
         public static ADL_Adapter_Memoryinfo_Get ADL_Adapter_Memoryinfo_Get = delegate (int index, ref ADLMemoryInfo info)
