@@ -79,10 +79,16 @@ namespace solvoVo.Tests
         }
 
         [Fact]
-        public void WrongPasswordFailsWithAMessage()
+        public void WrongPasswordFailsWithOneMessageAndNoDestinations()
         {
+            APISimpleCl api = Api("wrong");
+            List<string> names = new List<string>();
+            List<int> ids = new List<int>();
+            Assert.False(api.GetAllDestinAPI(ref names, ref ids));
             GetUserDestCl.RootObject dest = new GetUserDestCl.RootObject();
-            Assert.False(Api("wrong").GetUserDestAPI(ref dest));
+            Assert.False(api.GetUserDestAPI(ref dest));
+            Assert.Null(dest);
+            Assert.Empty(names);
             Assert.Equal(new[] { Global.AllPhrases["Wrong_username_or_password"].ToString() }, Errors);
         }
     }

@@ -17,6 +17,7 @@ namespace solvoVo
         private string Email;
         private string Password;
         private string ApiKey;
+        private bool Refused;
         private static readonly string BaseAdr = ConfigurationManager.AppSettings["PoolApiAddress"];
 
         public APISimpleCl(Global.ForErrorMesWhenWorkWithApi err, string email, string password)
@@ -45,6 +46,8 @@ namespace solvoVo
 
         private string RequestSigned(string action, NameValueCollection values)
         {
+            if (Refused)
+                return null;
             if (ApiKey == null)
             {
                 string answer = Request("login", new NameValueCollection { { "email", Email }, { "password", Password } });
@@ -53,6 +56,7 @@ namespace solvoVo
                 RegistrationAutor.RootObject autor = RegistrationAutor.GetAnswer(answer);
                 if (autor == null || autor.data == null || string.IsNullOrEmpty(autor.data.apiKey))
                 {
+                    Refused = true;
                     ErrorMes(Global.AllPhrases["Wrong_username_or_password"].ToString());
                     return null;
                 }
@@ -96,10 +100,10 @@ namespace solvoVo
         public bool GetUserDestAPI(ref GetUserDestCl.RootObject dest)
         {
             string answer = RequestSigned("destinations", new NameValueCollection());
-            if (answer == null)
-                return false;
-            dest = GetUserDestCl.GetAnswer(answer);
-            return dest != null && dest.data != null && dest.data.destinations != null;
+            dest = answer == null ? null : GetUserDestCl.GetAnswer(answer);
+            if (dest != null && (dest.data == null || dest.data.destinations == null))
+                dest = null;
+            return dest != null;
         }
 
         public bool AddDestAPI(int typeId, string value, string comment, bool isDefault)

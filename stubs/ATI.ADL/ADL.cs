@@ -196,7 +196,8 @@ namespace ATI.ADL
         public static ADL_Overdrive5_FanSpeedInfo_Get ADL_Overdrive5_FanSpeedInfo_Get = delegate (int index, int thermal, ref ADLFanSpeedInfo info)
         {
             info.iSize = Marshal.SizeOf(typeof(ADLFanSpeedInfo));
-            info.iFlags = ADLDefines.ADL_DL_FANCTRL_SUPPORTS_PERCENT_READ | ADLDefines.ADL_DL_FANCTRL_SUPPORTS_RPM_READ;
+            // 2 and 8: the fan speed can be written in percent and in RPM
+            info.iFlags = ADLDefines.ADL_DL_FANCTRL_SUPPORTS_PERCENT_READ | 2 | ADLDefines.ADL_DL_FANCTRL_SUPPORTS_RPM_READ | 8;
             info.iMinPercent = 0;
             info.iMaxPercent = 100;
             info.iMinRPM = 0;

@@ -19,6 +19,7 @@ namespace CgminerStandIn
         public string Status = "Alive";
         public int Intensity;
         public double BaseMhs;
+        public double Shares;
 
         // GPU speed grows with the intensity (-10..20)
         public double Mhs
@@ -31,7 +32,7 @@ namespace CgminerStandIn
     {
         public readonly List<Device> Devices = new List<Device>();
 
-        private readonly DateTime Started = DateTime.Now;
+        private DateTime LastPoll = DateTime.Now;
         private readonly TcpListener Listener;
         private readonly object ForLock = new object();
         private volatile bool Running;
@@ -100,12 +101,15 @@ namespace CgminerStandIn
 
         private string Devs()
         {
-            double seconds = (DateTime.Now - Started).TotalSeconds;
+            double seconds = (DateTime.Now - LastPoll).TotalSeconds;
+            LastPoll = DateTime.Now;
             StringBuilder answer = new StringBuilder(Status("S", 9, Devices.Count + " device(s)"));
             foreach (Device d in Devices)
             {
-                // one share per 2^32 hashes
-                ulong accepted = d.Status == "Alive" ? (ulong)(d.Mhs * 1e6 * seconds / 4294967296.0) : 0;
+                // one share per 2^32 hashes, counted up from poll to poll
+                if (d.Status == "Alive")
+                    d.Shares += d.Mhs * 1e6 * seconds / 4294967296.0;
+                ulong accepted = (ulong)d.Shares;
                 answer.Append(string.Format(CultureInfo.InvariantCulture,
                     "{0}={1},Enabled=Y,Status={2},Temperature=65.00,MHS av={3:0.00},MHS 5s={3:0.00},Accepted={4},Rejected={5},Hardware Errors=0,Intensity={6}|",
                     d.Kind, d.Id, d.Status, d.Status == "Alive" ? d.Mhs : 0, accepted, accepted / 50, d.Kind == "GPU" ? d.Intensity.ToString() : "0"));

@@ -74,6 +74,7 @@ namespace _solvoVo
                     if (AllVideos[i].Name != null)
                     {
                         VideoNameCB.SelectedIndex = i;
+                        break;
                     }
                 }
             }
