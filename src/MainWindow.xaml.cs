@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 
 namespace solvoVo
 {
@@ -30,6 +31,8 @@ namespace solvoVo
             if (!SelectAndLoadAndAplySetting.GetInstance().LoadAndAply(Workers))
                 FirstStart();
             RefreshSummary();
+            // keeps the summary current with the rates, shares and balances that the workers write (starts at once)
+            new DispatcherTimer(TimeSpan.FromSeconds(2), DispatcherPriority.Background, (s, e) => RefreshSummary(), Dispatcher);
         }
 
         // one worker tab per video card, one tab when there is none
@@ -45,12 +48,17 @@ namespace solvoVo
             }
         }
 
-        // no saved settings: every worker starts on cgminer, falling back to poclbm where only NVIDIA cards are
+        // no saved settings: every worker starts on cgminer, falling back to poclbm where only NVIDIA cards are;
+        // with several cards worker i mines card i
         private void FirstStart()
         {
             Global.OnlyNvidiaAndNosSettings = IsPoclbm && Global.NamesVideo.Count != 0 && Global.NamesVideo.TrueForAll(n => n.Contains("NVIDIA"));
-            foreach (MinerSettings worker in Workers)
-                worker.SetCgminerExe();
+            for (int i = 0; i < Workers.Count; i++)
+            {
+                Workers[i].SetCgminerExe();
+                if (Workers.Count > 1)
+                    Workers[i].DeviceCB.SelectedIndex = i + 1; // index 0 is "All devices"
+            }
         }
 
         private void ShowMes(string title, string mes, params int[] sizes)

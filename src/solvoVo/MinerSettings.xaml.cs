@@ -63,6 +63,7 @@ namespace solvoVo
             IsOptimal = true;
             PoolPrTB.Text = pool;
             PortPrTB.Text = port;
+            PasswPrTB.Password = password;
             bool wasStarted = IsStart;
             SetMiningParametrs(user, password, NumberVideoGlobal);
             if (!wasStarted && IsStart)
@@ -138,6 +139,8 @@ namespace solvoVo
         public void StopFromMainWin(params bool[] flag)
         {
             IsOptimal = false;
+            if (updateTimerBalnce != null) // the worker is dropped: its balance updates stop too
+                updateTimerBalnce.Dispose();
             MainStop(ref IsStart, StartStopBT, flag);
         }
 

@@ -50,7 +50,7 @@ namespace solvoVo
 
         internal MinerSettings UserControlToolTip;
 
-        internal Grid AdvancedGR, AdvPropGR1, AdvCgminer, AdvPropGR2, BlockUfasoft, SettingsCgminer_2, TempCgGrid,
+        internal StackPanel AdvancedGR, AdvPropGR1, AdvCgminer, AdvPropGR2, BlockUfasoft, SettingsCgminer_2, TempCgGrid,
                       PoolsSettingPoclbmGR, SMTPAllGrid;
 
         internal StackPanel AdvOptTB2, PoolAndAPIPanel, MiningOnCPUandLiteSP, MiningCPUSP;
@@ -99,8 +99,8 @@ namespace solvoVo
         {
             UserControlToolTip = this;
 
-            AdvancedGR = new Grid();
-            Content = AdvancedGR;
+            AdvancedGR = new StackPanel();
+            Content = new ScrollViewer { Content = AdvancedGR };
 
             // Primary and backup pool accounts
             UserL = AddTo(AdvancedGR, new TextBlock());
@@ -127,7 +127,7 @@ namespace solvoVo
             PortSecTB.TextChanged += PortSecTB_TextChanged;
 
             // Miner and device choice
-            AdvPropGR1 = AddTo(AdvancedGR, new Grid());
+            AdvPropGR1 = AddTo(AdvancedGR, new StackPanel());
             MinerL = AddTo(AdvPropGR1, new TextBlock());
             ExeCB = AddTo(AdvPropGR1, new ComboBox());
             ExeCB.SelectionChanged += ExeCB_SelectionChanged;
@@ -146,7 +146,7 @@ namespace solvoVo
             DefaultTB.MouseLeftButtonDown += TextBlock_MouseLeftButtonDown;
 
             // Cgminer tuning
-            AdvCgminer = AddTo(AdvancedGR, new Grid());
+            AdvCgminer = AddTo(AdvancedGR, new StackPanel());
             KernelT_CG = AddTo(AdvCgminer, new TextBlock());
             KernelCB_CG = AddTo(AdvCgminer, new ComboBox());
             KernelCB_CG.SelectionChanged += KernelCB_CG_SelectionChanged;
@@ -156,7 +156,7 @@ namespace solvoVo
             VectorCB_CG = AddTo(AdvCgminer, new ComboBox());
             VectorCB_CG.SelectionChanged += VectorCB_CG_SelectionChanged;
             IntensityT_Cg = AddTo(AdvCgminer, new TextBlock());
-            IntensitySlider_CG = AddTo(AdvCgminer, new Slider());
+            IntensitySlider_CG = AddTo(AdvCgminer, new Slider { Minimum = -10, Maximum = 10 });
             IntensitySlider_CG.ValueChanged += IntensitySlider_CG_ValueChanged;
             IntensitySlider_CG.PreviewMouseDown += IntensitySlider_CG_PreviewMouseDown;
             IntensitySlider_CG.PreviewMouseUp += IntensitySlider_CG_PreviewMouseUp;
@@ -195,7 +195,7 @@ namespace solvoVo
             ExtraFlags_Cg.TextChanged += ExtraFlags_Cg_TextChanged;
 
             // Proxy, poclbm and temperature options
-            AdvPropGR2 = AddTo(AdvancedGR, new Grid());
+            AdvPropGR2 = AddTo(AdvancedGR, new StackPanel());
             ProxyCH = AddTo(AdvPropGR2, new CheckBox());
             ProxyCH.Checked += ProxyCH_Checked;
             ProxyCH.Unchecked += ProxyCH_Unchecked;
@@ -241,14 +241,14 @@ namespace solvoVo
             TemVideoTB = AddTo(AdvPropGR2, new TextBox());
             TemVideoTB.TextChanged += TemVideoTB_TextChanged;
 
-            BlockUfasoft = AddTo(AdvancedGR, new Grid());
+            BlockUfasoft = AddTo(AdvancedGR, new StackPanel());
             DontUseCH = AddTo(BlockUfasoft, new CheckBox());
             DontUseCH.Unchecked += DontUseCH_Unchecked;
             DontUseCH.Checked += DontUseCH_Checked;
 
             // Cgminer temperatures, proxy and engine clock
-            SettingsCgminer_2 = AddTo(AdvancedGR, new Grid());
-            TempCgGrid = AddTo(SettingsCgminer_2, new Grid());
+            SettingsCgminer_2 = AddTo(AdvancedGR, new StackPanel());
+            TempCgGrid = AddTo(SettingsCgminer_2, new StackPanel());
             TempTarget_CgBlock = AddTo(TempCgGrid, new TextBlock());
             TempTarget_CgText = AddTo(TempCgGrid, new TextBox());
             TempTarget_CgText.TextChanged += TempTarget_CgText_TextChanged;
@@ -274,7 +274,7 @@ namespace solvoVo
             MHzTB = AddTo(SettingsCgminer_2, new TextBlock());
 
             // Poclbm tolerance and fallback
-            PoolsSettingPoclbmGR = AddTo(AdvancedGR, new Grid());
+            PoolsSettingPoclbmGR = AddTo(AdvancedGR, new StackPanel());
             IfL = AddTo(PoolsSettingPoclbmGR, new TextBlock());
             TolerancePoclbmTB = AddTo(PoolsSettingPoclbmGR, new TextBox());
             TolerancePoclbmTB.TextChanged += TolerancePoclbm_TextChanged;
@@ -288,13 +288,13 @@ namespace solvoVo
             BackupServDopTB = AddTo(AdvOptTB2, new TextBlock());
 
             // E-mail notifications
-            SMTPAllGrid = AddTo(AdvancedGR, new Grid());
+            SMTPAllGrid = AddTo(AdvancedGR, new StackPanel());
             SendMessageCB = AddTo(SMTPAllGrid, new CheckBox());
             SendMessageCB.Unchecked += SendMessageCB_Unchecked;
             SendMessageCB.Checked += SendMessageCB_Checked;
             SendEmailCBText = AddTo(SMTPAllGrid, new TextBlock());
             SMTPDataGrid = AddTo(SMTPAllGrid, new Border());
-            var smtpDataPanel = new Grid();
+            var smtpDataPanel = new StackPanel();
             SMTPDataGrid.Child = smtpDataPanel;
             SettingsSMTP = AddTo(smtpDataPanel, new TextBlock());
             AllEmailCombo = AddTo(smtpDataPanel, new ComboBox());

@@ -576,7 +576,7 @@ namespace solvoVo
                     {
                         for (int i = 0; i < AllDevCgminer.Count; i++)
                         {
-                            arguse += " -d " + AllDevCgminer[i];
+                            arguse += " -d " + (AllDevCgminer[i] - 1); // box index 0 is "All devices"
                         }
                     }
                     else

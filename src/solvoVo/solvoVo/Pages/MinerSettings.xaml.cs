@@ -188,6 +188,8 @@ namespace solvoVo
         {
             try
             {
+                if (DeviceCB.SelectedIndex == -1) // the list is being refilled
+                    return;
                 bool withSelectAll = CurMiner == Global.AllMinerExe[2] || CurMiner == Global.AllMinerExe[4];
                 DeviceSelectItem = withSelectAll ? DeviceCB.SelectedIndex - 1 : DeviceCB.SelectedIndex;
                 PlatformNumb = 0;
