@@ -28,7 +28,7 @@ namespace solvoVo
 
                                 string[] la = last_activity.Split(new[] { '-', ' ', ':' });
                                 DateTime dt = new DateTime(int.Parse(la[0]), int.Parse(la[1]), int.Parse(la[2]), int.Parse(la[3]), int.Parse(la[4]), int.Parse(la[5]));
-                                DateTime dt2 = dt.AddMinutes((Int32)TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes);
+                                DateTime dt2 = dt.ToLocalTime();
                                 last_st = dt2.ToString();
                             }
                             catch (Exception)
@@ -308,7 +308,7 @@ namespace solvoVo
                         {
                             if (last_share <= 0) { return "n/a"; }
                             DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                            return dt.AddSeconds(last_share + (Int32)(TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds / 1000)).ToString();
+                            return dt.AddSeconds(last_share).ToLocalTime().ToString();
                         }
                     }
                     public String imPath
@@ -616,8 +616,7 @@ namespace solvoVo
                         get
                         {
                             if (roundduration <= 0) { return "n/a"; }
-                            DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                            return dt.AddSeconds(roundduration).ToString();
+                            return TimeSpan.FromSeconds(roundduration).ToString();
                         }
                     }
                     public String hashrate_stat
@@ -847,7 +846,7 @@ namespace solvoVo
                                 ls = int.Parse(last_share);
                                 if (ls <= 0) { return "n/a"; }
                                 DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                                return dt.AddSeconds(ls + (Int32)(TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds / 1000)).ToString();
+                                return dt.AddSeconds(ls).ToLocalTime().ToString();
                             }
                             catch (Exception) { return "n/a"; }
                         }
@@ -863,7 +862,7 @@ namespace solvoVo
                                 ls = int.Parse(user_balance_updated);
                                 if (ls <= 0) { return "n/a"; }
                                 DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                                return dt.AddSeconds(ls + (Int32)(TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds / 1000)).ToString();
+                                return dt.AddSeconds(ls).ToLocalTime().ToString();
                             }
                             catch (Exception) { return "n/a"; }
                         }
@@ -924,7 +923,7 @@ namespace solvoVo
                                 ls = int.Parse(last_share);
                                 if (ls <= 0) { return "n/a"; }
                                 DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                                return dt.AddSeconds(ls + (Int32)(TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds / 1000)).ToString();
+                                return dt.AddSeconds(ls).ToLocalTime().ToString();
                             }
                             catch (Exception) { return "n/a"; }
                         }

@@ -296,7 +296,7 @@ namespace solvoVo
                             if (last_share > 0)
                             {
                                 DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                                return dt.AddSeconds(last_share + (int)((TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds) / 1000)).ToString();
+                                return dt.AddSeconds(last_share).ToLocalTime().ToString();
                             }
                             else return "n/a";
 
@@ -566,7 +566,7 @@ namespace solvoVo
                     public bool online_status { get; set; }
                     public UInt64 solved_shares { get; set; }
                     public UInt64 solved_blocks { get; set; }
-                    public string date_connected_stat { get { DateTime dt = date_connected; return dt.AddMinutes(TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes).ToString(); } }
+                    public string date_connected_stat { get { DateTime dt = date_connected; return dt.ToLocalTime().ToString(); } }
                     public string imPath
                     {
                         get

@@ -62,5 +62,18 @@ namespace solvoVo.Tests
                 older.Kill();
             }
         }
+
+        [Fact]
+        public void TwoUntrackedProcessesGoToTwoWorkers()
+        {
+            const string name = "solvotestpair";
+            Process first = StartNamed(name), second = StartNamed(name);
+            AddRemoveSecondProc one = new AddRemoveSecondProc(name), two = new AddRemoveSecondProc(name);
+            one.AddId();
+            two.AddId();
+            one.RemoveProc();
+            two.RemoveProc();
+            Assert.True(first.WaitForExit(5000) && second.WaitForExit(5000));
+        }
     }
 }

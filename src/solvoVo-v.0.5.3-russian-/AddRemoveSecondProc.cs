@@ -9,7 +9,7 @@ namespace solvoVo
 
         private string ProcName;
 
-        private object IDProcObj = new object();
+        static object IDProcObj = new object();
 
         private int ID = -1;
 
@@ -44,6 +44,7 @@ namespace solvoVo
                             IDProc.Add(process.Id);// массив id помоек
                             ID = process.Id;
                             LogFile.Add("ID" + ProcName + "Proc" + " = " + ID);
+                            break;
                         }
                     }
                 }

@@ -229,6 +229,8 @@ namespace solvoVo
             try
             {
                 IsStart = false;
+                if (updateTimer != null)
+                    updateTimer.Dispose();
                 if (MainProc != null && !MainProc.HasExited)
                     MainProc.Kill();
                 if (MainThread != null)
@@ -576,9 +578,12 @@ namespace solvoVo
                             char[] buffer = new char[500];
 
                             DoEvents();
-                            MainProc.StandardOutput.Read(buffer, 0, buffer.Length - 1);
+                            if (MainProc.StandardOutput.Read(buffer, 0, buffer.Length - 1) == 0)
+                                break;
                             outline = new string(buffer);
                         }
+                        if (outline == null) // the miner has ended: the restart timer takes over
+                            break;
                         ShowOutData(outline);
                         WorkWithCounterMin(true);
                         JavaProc.AddId();
@@ -590,6 +595,15 @@ namespace solvoVo
             {
                 string msg = ex.Message;
                 msg = msg == null ? "" : msg;
+                if (ex is ThreadAbortException) // StopMine ended this thread
+                    return;
+                LogFile.Add("StartMine " + msg, 1);
+                UpdateGUI(delegate
+                {
+                    OnShowError(msg);
+                    if (IsStart) // the miner did not start: the tab shows it stopped
+                        StartStopBT_Click(this, null);
+                });
             }
         }
 
@@ -738,6 +752,8 @@ namespace solvoVo
             try
             {
                 apikey.Text = "";
+                if (updateTimerBalnce != null)
+                    updateTimerBalnce.Dispose();
                 updateTimerBalnce = null;
                 BalanceTB.Visibility = ImgBTC.Visibility = greenBird.Visibility = System.Windows.Visibility.Collapsed;
                 CurPool = e.AddedItems[0].ToString();

@@ -605,12 +605,12 @@ namespace _solvoVo
                         ChangeCoreMemVDDC();
                         this.MemCoreVDDCBool = false;
                     }
-                    else if (FanBool)
+                    if (FanBool)
                     {
                         ChangeFanSpeed();
                         this.FanBool = false;
                     }
-                    else if (PowerBool)
+                    if (PowerBool)
                     {
                         ChangePower();
                         this.PowerBool = false;

@@ -356,10 +356,9 @@ namespace solvoVo
                     string[] AllParam1 = outline.Split(new string[] { ForStr[i] }, StringSplitOptions.RemoveEmptyEntries);
                     for (int j = 1; j < AllParam1.Length; j++)
                     {
-                        if (indexDeleted.Count != 0 && j == indexDeleted[0])
+                        if (indexDeleted.Contains(j))
                         {
-                            indexDeleted.RemoveAt(0);
-                            break;
+                            continue;
                         }
                         string[] forSaveLog = AllParam1[j].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         forLog[i] += Double.Parse(forSaveLog[0].Replace(oldSepDouble, newSepDouble));                        

@@ -66,6 +66,7 @@ namespace solvoVo
                 DefaultCH.Visibility = Visibility.Hidden;
                 DeletePayoutTB.Visibility = Visibility.Hidden;
                 DefaultTB.Visibility = Visibility.Visible;
+                CheckDef = true; // the payout stays default when saved
             }
             else
             {

@@ -2,6 +2,7 @@ namespace solvoVo
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Net.Mail;
     using System.Text;
@@ -313,7 +314,8 @@ namespace solvoVo
                 #endregion
 
                 #region aggression
-                arguse += ("-s" + ((13 - int.Parse(AgressionL)) * 0.001).ToString() + " ").Replace(",", ".");
+                if (AgressionL != null && AgressionL != "")
+                    arguse += ("-s" + ((13 - int.Parse(AgressionL)) * 0.001).ToString() + " ").Replace(",", ".");
                 #endregion 
 
                 #region toler
@@ -335,10 +337,9 @@ namespace solvoVo
                 #endregion
 
                 #region fallback
-                if (FallBackL != null && FallBackL != "" && TimeFallBack != -1)
+                double timeLoc;
+                if (FallBackL != null && double.TryParse(FallBackL.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out timeLoc) && TimeFallBack != -1)
                 {
-
-                    double timeLoc = int.Parse(FallBackL);
 
                     if (TimeFallBack == 1)
                     {
@@ -587,7 +588,7 @@ namespace solvoVo
 
                     for (int i = 0; i < DeviceSelectItem; i++)
                     {
-                        strD_ = "d,";
+                        strD_ += "d,";
                     }
 
                 }

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Microsoft.Win32.TaskScheduler;
 using Loya.Dameer;
 using System.Diagnostics;
+using System.Globalization;
 using System.ComponentModel;
 using System.Reflection;
 using Microsoft.Win32;
@@ -335,8 +336,8 @@ namespace solvoVo
 
         private DateTime GetDateAndTime(Dameer dameerDate,Dameer dameerTime)
         {
-            string DateS = dameerDate.Value.ToString();
-            string TimeS = dameerTime.Value.ToString();
+            string DateS = dameerDate.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            string TimeS = dameerTime.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
            
             int yearStart = int.Parse(DateS.Substring(6, 4));
             int monthStart = int.Parse(DateS.Substring(3, 2));
@@ -351,8 +352,8 @@ namespace solvoVo
 
         private TimeSpan TimeSpanStopStartDay(Dameer startDate, Dameer startTime, Dameer stopDate, Dameer stopTime)
         {
-            string startDateS = startDate.Value.ToString();
-            string startTimeS = startTime.Value.ToString();
+            string startDateS = startDate.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            string startTimeS = startTime.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 
             int yearStart = int.Parse(startDateS.Substring(6, 4));
             int monthStart = int.Parse(startDateS.Substring(3, 2));
@@ -363,8 +364,8 @@ namespace solvoVo
 
             DateTime dtStart = new DateTime(yearStart, monthStart, dayStart, hourStart, minutStart, secStart);
 
-            string stopDateS = stopDate.Value.ToString();
-            string stopTimeS = stopTime.Value.ToString();
+            string stopDateS = stopDate.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            string stopTimeS = stopTime.Value.Value.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 
             int yearStop = int.Parse(stopDateS.Substring(6, 4));
             int monthStop = int.Parse(stopDateS.Substring(3, 2));
@@ -710,6 +711,8 @@ namespace solvoVo
                 catch (Exception e1)
                 {
                     myLog += string.Format("\n" + e1.ToString());
+                    LogFile.Add(myLog, 1);
+                    return false;//не сохранили
                 }
 
                 Task t2 = tf.Tasks["solvoVo"];
@@ -1143,12 +1146,12 @@ namespace solvoVo
 
             if (tp.Seconds > 0)
             {
-                DelayTextB.Text = tp.Seconds.ToString();
+                DelayTextB.Text = tp.TotalSeconds.ToString();
                 DelayComboB.SelectedIndex = 0;
             }
             else if (tp.Minutes > 0)
             {
-                DelayTextB.Text = tp.Minutes.ToString();
+                DelayTextB.Text = tp.TotalMinutes.ToString();
                 DelayComboB.SelectedIndex = 1;
             }
             else if (tp.Hours > 0 || tp.Days > 0)

@@ -36,6 +36,8 @@ namespace solvoVo
                     this.PoolAndAddressCurLoc.Adr = apikey.Text.Trim();
                     this.PoolAndAddressCurLoc.Pool = CurPool;
                     this.CheckPoolAdr();
+                    if (this.updateTimerBalnce != null)
+                        this.updateTimerBalnce.Dispose();
                     this.updateTimerBalnce = new Timer(this.GetBalnce, null, TimeSpan.Zero, this.timerUpdateBalance);
                 }
             }
