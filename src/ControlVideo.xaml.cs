@@ -1,5 +1,4 @@
 using ATI.ADL;
-using solvoVo;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -8,7 +7,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-namespace _solvoVo
+namespace solvoVo
 {
     public partial class ControlVideo : UserControl
     {

@@ -9,7 +9,7 @@ namespace solvoVo
     public partial class MainWindow : Window
     {
         private List<MinerSettings> Workers = new List<MinerSettings>();
-        private _solvoVo.ControlVideo Overclock;
+        private ControlVideo Overclock;
         private PayOutWind payOutWind;
         private SettingsWind settingsWind;
         private CgminerSettingsWindow cgminerWind;
@@ -25,7 +25,7 @@ namespace solvoVo
             PasswordL.Text = Global.AllPhrases["Password_MinerUC_Text"].ToString();
             PayoutBT.Content = Global.AllPhrases["Payout_Text"].ToString();
             SettingsBT.Content = Global.AllPhrases["Sheduler_Title_Settings_Text"].ToString();
-            Overclock = new _solvoVo.ControlVideo(ShowMes);
+            Overclock = new ControlVideo(ShowMes);
             OverclockTab.Content = Overclock;
             CreateWorkers();
             if (!SelectAndLoadAndAplySetting.GetInstance().LoadAndAply(Workers))

@@ -1,5 +1,5 @@
 // Stand-in for the Loya.Dameer date/time picker, which no registry serves.
-// A text box that shows and edits a DateTime? Value as text; settings.xaml and SettingsWind use it.
+// A text box that shows and edits a DateTime? Value as text; SettingsWind.xaml and its code use it.
 using System;
 using System.Windows.Controls;
 

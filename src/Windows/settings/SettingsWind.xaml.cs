@@ -17,7 +17,7 @@ using Trigger = Microsoft.Win32.TaskScheduler.Trigger;
 namespace solvoVo
 {
     /// <summary>
-    /// Interaction logic for settings.xaml
+    /// Interaction logic for SettingsWind.xaml
     /// </summary>
     public partial class SettingsWind : Window
     {
