@@ -8,7 +8,7 @@ namespace solvoVo
 
     class API_cgminer
     {
-        static int dobav = 0;
+        static int portOffset = 0;
 
         private int Port = Global.PortForAPI_Cg;
 
@@ -34,13 +34,13 @@ namespace solvoVo
 
         private int countError = 0;
 
-        enum CommanCgminerEnum
+        enum CommandCgminerEnum
         {
             summary,
             gpuintensity = 2
         }
 
-        private CommanCgminerEnum CommandCgminer;
+        private CommandCgminerEnum CommandCgminer;
 
         private int NumberVideo = 0;
         private int Intens = 0;
@@ -52,9 +52,9 @@ namespace solvoVo
             this.eventZeroCounter += delegZero;
             this.eventShowFPGACount += delegFPGA;
             this.eventStartStopBT_ClickDeleg += delegClick;
-            Port += dobav;
-            dobav++;
-            CommandCgminer = CommanCgminerEnum.summary;
+            Port += portOffset;
+            portOffset++;
+            CommandCgminer = CommandCgminerEnum.summary;
             process();
         }
 
@@ -77,7 +77,7 @@ namespace solvoVo
                 IsGetCountFPGA = false;
                 client_running = false; // больше не работает
 
-                CommandCgminer = CommanCgminerEnum.summary;
+                CommandCgminer = CommandCgminerEnum.summary;
                 closeAll(); // закрываем объекты
 
                 if (thMain != null)
@@ -113,11 +113,11 @@ namespace solvoVo
                             lock (ForLock)
                             {
                                 // чтение из сервера
-                                if (CommandCgminer == CommanCgminerEnum.summary)
+                                if (CommandCgminer == CommandCgminerEnum.summary)
                                 {
                                     SendToSocket("devs");
                                 }
-                                else if (CommandCgminer == CommanCgminerEnum.gpuintensity)
+                                else if (CommandCgminer == CommandCgminerEnum.gpuintensity)
                                 {
                                     if (AllVideo)
                                     {
@@ -134,7 +134,7 @@ namespace solvoVo
 
                                 String line = "";
 
-                                if (CommandCgminer == CommanCgminerEnum.summary)
+                                if (CommandCgminer == CommandCgminerEnum.summary)
                                 {
                                     byte[] buf = new byte[20000];
                                     sock.Receive(buf);
@@ -142,12 +142,12 @@ namespace solvoVo
                                     line = new UTF8Encoding().GetString(buf);
                                 }
 
-                                if (CommandCgminer == CommanCgminerEnum.summary)
+                                if (CommandCgminer == CommandCgminerEnum.summary)
                                 {
                                     showDataHandler(line);
                                 }
 
-                                CommandCgminer = CommanCgminerEnum.summary;
+                                CommandCgminer = CommandCgminerEnum.summary;
                                 closeAll(); // закрываем объекты
                                 zeroCounterHandler(true);
                             }
@@ -223,7 +223,7 @@ namespace solvoVo
             AllVideo = allVideo;
             lock (ForLock)
             {
-                CommandCgminer = CommanCgminerEnum.gpuintensity;
+                CommandCgminer = CommandCgminerEnum.gpuintensity;
             }
         }
 

@@ -1,6 +1,6 @@
 namespace solvoVo
 {
-    class CicleList
+    class CircleList
     {
         private int size;
         private string[] AllLine;
@@ -12,7 +12,7 @@ namespace solvoVo
 
         private object forLock = new object();
 
-        public CicleList(int size)
+        public CircleList(int size)
         {
             this.size = size;
             pointerBegin = 0;

@@ -40,7 +40,7 @@ namespace solvoVo
                 ChangeLang();
                 if (MainControlCreate() == 0)
                 {
-                    GettingAllCharcteristik();
+                    GettingAllCharacteristics();
                     SetComboVideos();
                     SelectFirstVideoAMD();
                     updateTimerNewsVers = new Timer(ShowParamForTimer, null, TimeSpan.Zero, timerUpdateNewsVers);
@@ -113,7 +113,7 @@ namespace solvoVo
             }
             catch (Exception) { LogFile.Add("Destroy", 1); }
         }
-        private void ComparerFlobalVideoAndAdpater(List<string> namesAdap, List<string> driverPathAdap, List<string> globalVideos)
+        private void CompareGlobalVideoAndAdapter(List<string> namesAdap, List<string> driverPathAdap, List<string> globalVideos)
         {
             try
             {
@@ -150,12 +150,12 @@ namespace solvoVo
                     }
                 }
             }
-            catch (Exception) { LogFile.Add("ComparerFlobalVideoAndAdpater", 1); }
+            catch (Exception) { LogFile.Add("CompareGlobalVideoAndAdapter", 1); }
         }
 
         #endregion
         #region Methods
-        private void GettingAllCharcteristik()//First we receive all number of adapters, and then information about it
+        private void GettingAllCharacteristics()//First we receive all number of adapters, and then information about it
         {
             try
             {
@@ -191,7 +191,7 @@ namespace solvoVo
                                         names.Add(adapterBuffer.ADLAdapterInfo[i].AdapterName);
                                         pathDriver.Add(adapterBuffer.ADLAdapterInfo[i].DriverPathExt);
                                     }
-                                    ComparerFlobalVideoAndAdpater(names, pathDriver, Global.NamesVideo);//Compare the list of adapter loaded into the system with the globalvideos list
+                                    CompareGlobalVideoAndAdapter(names, pathDriver, Global.NamesVideo);//Compare the list of adapter loaded into the system with the globalvideos list
                                     int k = -1;//Indicates length
                                     for (int i = 0; i < NumberName.Count; i++)
                                     {
@@ -214,9 +214,9 @@ namespace solvoVo
                                             SetPowerControlInfo(NumberName[i].Index, k);
                                             SetPowerDefCur(NumberName[i].Index, k);
                                         }
-                                        int FanSpeedFlag = SetFanSpeedIndo(NumberName[i].Index, k);
+                                        int FanSpeedFlag = SetFanSpeedInfo(NumberName[i].Index, k);
                                         SetFanSpeedCurrent(NumberName[i].Index, k, FanSpeedFlag);
-                                        SetCurrentActivitty(NumberName[i].Index, k);
+                                        SetCurrentActivity(NumberName[i].Index, k);
                                         int ng = SetRanges(NumberName[i].Index, k);
                                         SetBIOS(NumberName[i].Index, k);
                                         SetDefaultActiv(NumberName[i].Index, k, ng); 
@@ -231,7 +231,7 @@ namespace solvoVo
                     }
                 }
             }
-            catch (Exception) { LogFile.Add("GettingAllCharcteristik", 1); }
+            catch (Exception) { LogFile.Add("GettingAllCharacteristics", 1); }
         }
         public void UpdateGUI(Action action)
         {
@@ -304,7 +304,7 @@ namespace solvoVo
                 ADL.ADL_Overdrive5_PowerControl_Get(indexAdapt, ref AllVideos[indAllVid].CurrentPower, ref AllVideos[indAllVid].DefaultPower);
             }
         }
-        private int SetFanSpeedIndo(int indexAdapt, int indAllVid)//The function set flags and diaposone of the speed fan
+        private int SetFanSpeedInfo(int indexAdapt, int indAllVid)//The function set flags and diaposone of the speed fan
         {
             ADLFanSpeedInfo FanSpeedInfo = new ADLFanSpeedInfo();
             if (ADL.ADL_Overdrive5_FanSpeedInfo_Get != null)
@@ -353,7 +353,7 @@ namespace solvoVo
             }
             else return 0;
         }
-        private void SetCurrentActivitty(int indexAdapt, int indAllVid)//This function set the current clocks of core and mem, current vddc and current percent load
+        private void SetCurrentActivity(int indexAdapt, int indAllVid)//This function set the current clocks of core and mem, current vddc and current percent load
         {
             ADLPMActivity activity = new ADLPMActivity();
             if (ADL.ADL_Overdrive5_CurrentActivity_Get != null)
@@ -412,11 +412,11 @@ namespace solvoVo
                 AllVideos[indAllVid].DefaultVDDC = ADLPerformanceLevels.Array[numberOfLevels - 1].iVddc;
             }
         }
-        private void ShowMessageWind(string Title, string Mes, params int[] razm)
+        private void ShowMessageWind(string Title, string Mes, params int[] sizes)
         {
             try
             {
-                mesWind = new MesWindow(Title, Mes, razm);
+                mesWind = new MesWindow(Title, Mes, sizes);
                 mesWind.ShowDialog();
             }
             catch (Exception) { LogFile.Add("ShowErrorWindowWithText", 1); }
@@ -456,7 +456,7 @@ namespace solvoVo
                 SetTemperature(videoInd, VideoIndex);// Temperature shows GPU Temperature
                 if (this.AllVideos[VideoIndex].IsSupportPower) { SetPowerDefCur(videoInd, VideoIndex); }
                 SetFanSpeedCurrent(videoInd, VideoIndex, this.AllVideos[VideoIndex].FanFlags);
-                SetCurrentActivitty(videoInd, VideoIndex);//Videos speed
+                SetCurrentActivity(videoInd, VideoIndex);//Videos speed
             }
         }
         private void ComparePrevAndNext(int ind)//Comparing prev and next value for setting silder when you produce manual overclock 
@@ -558,16 +558,16 @@ namespace solvoVo
                 if ((AllVideos[numb].FanFlags & 1) == 1)
                 {
                     ShowFanControl();
-                    FanRazmernostLB.Text = "%";
+                    FanUnitLB.Text = "%";
                 }
                 else if ((AllVideos[numb].FanFlags & 4) == 4)
                 {
                     ShowFanControl();
-                    FanRazmernostLB.Text = "RPM";
+                    FanUnitLB.Text = "RPM";
                 }
                 else
                 {
-                    FanScLB.Visibility=FanScTB.Visibility = FanTB.Visibility = FanLB.Visibility = FanRazmernostLB.Visibility = MaxFanTB.Visibility = MinFanTB.Visibility = FanSlider.Visibility = Visibility.Hidden;
+                    FanScLB.Visibility=FanScTB.Visibility = FanTB.Visibility = FanLB.Visibility = FanUnitLB.Visibility = MaxFanTB.Visibility = MinFanTB.Visibility = FanSlider.Visibility = Visibility.Hidden;
                 }
                 if((AllVideos[numb].FanFlags & 2) != 2 && (AllVideos[numb].FanFlags & 8) != 8) {//Fan control is offered only for videos which support writing the fan speed in percent or in RPM
                     ManualFanCh.Visibility = Visibility.Hidden;
@@ -591,7 +591,7 @@ namespace solvoVo
         }
         private void ShowFanControl()
         {
-            FanScLB.Visibility=FanScTB.Visibility = FanTB.Visibility = FanLB.Visibility = FanRazmernostLB.Visibility = MaxFanTB.Visibility = MinFanTB.Visibility = FanSlider.Visibility = Visibility.Visible;
+            FanScLB.Visibility=FanScTB.Visibility = FanTB.Visibility = FanLB.Visibility = FanUnitLB.Visibility = MaxFanTB.Visibility = MinFanTB.Visibility = FanSlider.Visibility = Visibility.Visible;
         }
         private void ApplyBT_Click(object sender, RoutedEventArgs e)
         {
@@ -615,8 +615,8 @@ namespace solvoVo
                         this.PowerBool = false;
                     }
                     this.ApplyBT.IsEnabled = false;
-                    int[] razm = { 250, 150 };
-                    eventShowMes(Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), razm);
+                    int[] sizes = { 250, 150 };
+                    eventShowMes(Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), sizes);
                 }
                 catch (Exception) { }
             }
@@ -663,12 +663,12 @@ namespace solvoVo
             {
                 ADL.ADL_Overdrive5_ODPerformanceLevels_Get(AllVideos[videoIndex].IndexAdapter, 0, ref ODPerformLevQuerCurr);// We produce to array 0,9 and find iEngineClock == 0 and iMemoryClock == 0, and break
             }
-            ADLODPerformanceLevels ChangOverclock = new ADLODPerformanceLevels();
+            ADLODPerformanceLevels ChangeOverclock = new ADLODPerformanceLevels();
             if (ADL.ADL_Overdrive5_ODPerformanceLevels_Set != null)
             {
-                ChangOverclock.iSize = ODPerformLevQuerCurr.iSize;
-                ChangOverclock.iReserved = 0;//for new version ADL isReserved=1920
-                ChangOverclock.Array = new ADLODPerformanceLevel[9];
+                ChangeOverclock.iSize = ODPerformLevQuerCurr.iSize;
+                ChangeOverclock.iReserved = 0;//for new version ADL isReserved=1920
+                ChangeOverclock.Array = new ADLODPerformanceLevel[9];
                 int freqCore = (int)(CoreSlider.Value * 100);
                 int freqMem = (int)(MemorySlider.Value * 100);
                 int volt = (int)(VDDCSlider.Value * 1000);
@@ -678,37 +678,37 @@ namespace solvoVo
                     if (ODPerformLevQuerCurr.Array[numberLevel].iEngineClock == 0 || ODPerformLevQuerCurr.Array[numberLevel].iMemoryClock == 0 || ODPerformLevQuerCurr.Array[numberLevel].iVddc == 0) { break; }
                     if (ODPerformLevQuerCurr.Array[numberLevel].iEngineClock > freqCore && CoreMemVDDCArray.Length==0)
                     {
-                        ChangOverclock.Array[numberLevel].iEngineClock = freqCore;
+                        ChangeOverclock.Array[numberLevel].iEngineClock = freqCore;
                     }
-                    else { ChangOverclock.Array[numberLevel].iEngineClock = ODPerformLevQuerCurr.Array[numberLevel].iEngineClock; }
+                    else { ChangeOverclock.Array[numberLevel].iEngineClock = ODPerformLevQuerCurr.Array[numberLevel].iEngineClock; }
                     if (ODPerformLevQuerCurr.Array[numberLevel].iMemoryClock > freqMem && CoreMemVDDCArray.Length == 0)
                     {
-                        ChangOverclock.Array[numberLevel].iMemoryClock = freqMem;
+                        ChangeOverclock.Array[numberLevel].iMemoryClock = freqMem;
                     }
-                    else { ChangOverclock.Array[numberLevel].iMemoryClock = ODPerformLevQuerCurr.Array[numberLevel].iMemoryClock; }
+                    else { ChangeOverclock.Array[numberLevel].iMemoryClock = ODPerformLevQuerCurr.Array[numberLevel].iMemoryClock; }
                     if (ODPerformLevQuerCurr.Array[numberLevel].iVddc > volt && CoreMemVDDCArray.Length == 0)
                     {
-                        ChangOverclock.Array[numberLevel].iVddc = volt;
+                        ChangeOverclock.Array[numberLevel].iVddc = volt;
                     }
-                    else { ChangOverclock.Array[numberLevel].iVddc = ODPerformLevQuerCurr.Array[numberLevel].iVddc; }
+                    else { ChangeOverclock.Array[numberLevel].iVddc = ODPerformLevQuerCurr.Array[numberLevel].iVddc; }
                 }
                 lock (forLockCurrentData)
                 {
                     if (CoreMemVDDCArray.Length == 0)
                     {
-                        AllVideos[videoIndex].CurrentCore = ChangOverclock.Array[numberLevel - 1].iEngineClock = freqCore;
-                        AllVideos[videoIndex].CurrentMemory = ChangOverclock.Array[numberLevel - 1].iMemoryClock = freqMem;
-                        AllVideos[videoIndex].CurrentVDDC = ChangOverclock.Array[numberLevel - 1].iVddc = volt;
+                        AllVideos[videoIndex].CurrentCore = ChangeOverclock.Array[numberLevel - 1].iEngineClock = freqCore;
+                        AllVideos[videoIndex].CurrentMemory = ChangeOverclock.Array[numberLevel - 1].iMemoryClock = freqMem;
+                        AllVideos[videoIndex].CurrentVDDC = ChangeOverclock.Array[numberLevel - 1].iVddc = volt;
                     }
                     else if (CoreMemVDDCArray.Length == 3)
                     {
-                        AllVideos[videoIndex].CurrentCore = ChangOverclock.Array[numberLevel - 1].iEngineClock = CoreMemVDDCArray[0];
-                        AllVideos[videoIndex].CurrentMemory = ChangOverclock.Array[numberLevel - 1].iMemoryClock = CoreMemVDDCArray[1];
-                        AllVideos[videoIndex].CurrentVDDC = ChangOverclock.Array[numberLevel - 1].iVddc = CoreMemVDDCArray[2];
+                        AllVideos[videoIndex].CurrentCore = ChangeOverclock.Array[numberLevel - 1].iEngineClock = CoreMemVDDCArray[0];
+                        AllVideos[videoIndex].CurrentMemory = ChangeOverclock.Array[numberLevel - 1].iMemoryClock = CoreMemVDDCArray[1];
+                        AllVideos[videoIndex].CurrentVDDC = ChangeOverclock.Array[numberLevel - 1].iVddc = CoreMemVDDCArray[2];
                     }
                     isSetByHand = true;
                 }
-                ADL.ADL_Overdrive5_ODPerformanceLevels_Set(AllVideos[videoIndex].IndexAdapter, ref ChangOverclock);
+                ADL.ADL_Overdrive5_ODPerformanceLevels_Set(AllVideos[videoIndex].IndexAdapter, ref ChangeOverclock);
             }
         } 
         private void ChangeFanSpeed()
@@ -758,8 +758,8 @@ namespace solvoVo
                 this.ManualFanCh.IsChecked = false;
                 SetFanToDefault();
                 SetDefaultPower();
-                int[] razm = { 250, 150 };
-                eventShowMes(Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), razm);
+                int[] sizes = { 250, 150 };
+                eventShowMes(Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), Global.AllPhrases["Param_Success_Overclock_Tab_Text"].ToString(), sizes);
             }
             catch (Exception) { } 
         }

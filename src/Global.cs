@@ -9,7 +9,7 @@ namespace solvoVo
 
     public enum FoldersMinerEnum { GPUPhoenix = 1, USBPhoenix = GPUPhoenix }
 
-    public enum ColorUpdateSumary { Stopped, Applay, Start }
+    public enum ColorUpdateSummary { Stopped, Applay, Start }
 
     public static class Global
     {

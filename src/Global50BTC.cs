@@ -3,7 +3,7 @@ namespace solvoVo
     // The 50BTC pool's balance, fetched asynchronously; PayOutWind.ShowBalance reads it
     public static class Global50BTC
     {
-        public static object Root50BTCAsin;
-        public static double ValueAsinc;
+        public static object Root50BTCAsync;
+        public static double ValueAsync;
     }
 }

@@ -21,14 +21,14 @@ namespace solvoVo
         public MainWindow()
         {
             InitializeComponent();
-            SelectAndLoadAndAplySetting.GetInstance().FormXAML = this;
+            SelectAndLoadAndApplySetting.GetInstance().FormXAML = this;
             PasswordL.Text = Global.AllPhrases["Password_MinerUC_Text"].ToString();
             PayoutBT.Content = Global.AllPhrases["Payout_Text"].ToString();
             SettingsBT.Content = Global.AllPhrases["Sheduler_Title_Settings_Text"].ToString();
             Overclock = new ControlVideo(ShowMes);
             OverclockTab.Content = Overclock;
             CreateWorkers();
-            if (!SelectAndLoadAndAplySetting.GetInstance().LoadAndAply(Workers))
+            if (!SelectAndLoadAndApplySetting.GetInstance().LoadAndApply(Workers))
                 FirstStart();
             RefreshSummary();
             // keeps the summary current with the rates, shares and balances that the workers write (starts at once)
@@ -126,7 +126,7 @@ namespace solvoVo
             }
             Workers.Clear();
             WorkWithSummaryList.Clear();
-            SelectAndLoadAndAplySetting.GetInstance().Forget();
+            SelectAndLoadAndApplySetting.GetInstance().Forget();
             CreateWorkers();
             FirstStart();
             RefreshSummary();
@@ -163,7 +163,7 @@ namespace solvoVo
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             IsClosing = true;
-            SelectAndLoadAndAplySetting.GetInstance().Save(Workers);
+            SelectAndLoadAndApplySetting.GetInstance().Save(Workers);
             foreach (MinerSettings worker in Workers)
                 worker.StopFromMainWin();
             Overclock.Destroy();

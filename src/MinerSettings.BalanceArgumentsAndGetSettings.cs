@@ -14,13 +14,13 @@ namespace solvoVo
 
     public partial class MinerSettings : UserControl
     {
-        private void GetBalnce(object state)
+        private void GetBalance(object state)
         {
             string API_Key = PoolAndAddressCurLoc.Adr;
             string Pool = PoolAndAddressCurLoc.Pool;
             this.UpdateGUI(delegate
             {
-                if (((API_Key.Length == MinerSettings.LenghtKey[0]) && (Pool == MinerSettings.PoolNameGl[0])) && (API_Key.Length == MinerSettings.LenghtKey[0]))
+                if (((API_Key.Length == MinerSettings.LengthKey[0]) && (Pool == MinerSettings.PoolNameGl[0])) && (API_Key.Length == MinerSettings.LengthKey[0]))
                 {
                     try
                     {
@@ -28,14 +28,14 @@ namespace solvoVo
                         if (s_meltevo != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, s_meltevo.user.confirmed_rewards);
-                            this.CommonFunc(s_meltevo.user.confirmed_rewards);
+                            this.ShowBalance(s_meltevo.user.confirmed_rewards);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[5]) && (Pool == MinerSettings.PoolNameGl[5])) && (API_Key.Length == MinerSettings.LenghtKey[5]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[5]) && (Pool == MinerSettings.PoolNameGl[5])) && (API_Key.Length == MinerSettings.LengthKey[5]))
                 {
                     try
                     {
@@ -43,14 +43,14 @@ namespace solvoVo
                         if (DeepBit != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, DeepBit.confirmed_reward);
-                            this.CommonFunc(DeepBit.confirmed_reward);
+                            this.ShowBalance(DeepBit.confirmed_reward);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[7]) && (Pool == MinerSettings.PoolNameGl[7])) && (API_Key.Length == MinerSettings.LenghtKey[7]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[7]) && (Pool == MinerSettings.PoolNameGl[7])) && (API_Key.Length == MinerSettings.LengthKey[7]))
                 {
                     try
                     {
@@ -58,14 +58,14 @@ namespace solvoVo
                         if (Slush != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, Slush.confirmed_reward_double);
-                            this.CommonFunc(Slush.confirmed_reward_double);
+                            this.ShowBalance(Slush.confirmed_reward_double);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[2]) && (Pool == MinerSettings.PoolNameGl[2])) && (API_Key.Length == MinerSettings.LenghtKey[2]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[2]) && (Pool == MinerSettings.PoolNameGl[2])) && (API_Key.Length == MinerSettings.LengthKey[2]))
                 {
                     try
                     {
@@ -73,14 +73,14 @@ namespace solvoVo
                         if (BTCGuild != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCGuild.user.total_rewards);
-                            this.CommonFunc(BTCGuild.user.total_rewards);
+                            this.ShowBalance(BTCGuild.user.total_rewards);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[6]) && (Pool == MinerSettings.PoolNameGl[6])) && (API_Key.Length == MinerSettings.LenghtKey[6]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[6]) && (Pool == MinerSettings.PoolNameGl[6])) && (API_Key.Length == MinerSettings.LengthKey[6]))
                 {
                     try
                     {
@@ -88,14 +88,14 @@ namespace solvoVo
                         if (Ozco != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, Ozco.user.completed_payout_double);
-                            this.CommonFunc(Ozco.user.completed_payout_double);
+                            this.ShowBalance(Ozco.user.completed_payout_double);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[4]) && (Pool == MinerSettings.PoolNameGl[4])) && (API_Key.Length == MinerSettings.LenghtKey[4]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[4]) && (Pool == MinerSettings.PoolNameGl[4])) && (API_Key.Length == MinerSettings.LengthKey[4]))
                 {
                     try
                     {
@@ -103,14 +103,14 @@ namespace solvoVo
                         if (Eclips != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, Eclips.data.user.confirmed_rewards_double);
-                            this.CommonFunc(Eclips.data.user.confirmed_rewards_double);
+                            this.ShowBalance(Eclips.data.user.confirmed_rewards_double);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[1]) && (Pool == MinerSettings.PoolNameGl[1])) && (API_Key.Length == MinerSettings.LenghtKey[1]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[1]) && (Pool == MinerSettings.PoolNameGl[1])) && (API_Key.Length == MinerSettings.LengthKey[1]))
                 {
                     try
                     {
@@ -118,14 +118,14 @@ namespace solvoVo
                         if (BTCClockers != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCClockers.balance);
-                            this.CommonFunc(BTCClockers.balance);
+                            this.ShowBalance(BTCClockers.balance);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[3]) && (Pool == MinerSettings.PoolNameGl[3])) && (API_Key.Length == MinerSettings.LenghtKey[3]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[3]) && (Pool == MinerSettings.PoolNameGl[3])) && (API_Key.Length == MinerSettings.LengthKey[3]))
                 {
                     try
                     {
@@ -133,14 +133,14 @@ namespace solvoVo
                         if (BTCMine != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, BTCMine.total_bounty);
-                            this.CommonFunc(BTCMine.total_bounty);
+                            this.ShowBalance(BTCMine.total_bounty);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[8]) && (Pool == MinerSettings.PoolNameGl[8])) && (API_Key.Length == MinerSettings.LenghtKey[8]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[8]) && (Pool == MinerSettings.PoolNameGl[8])) && (API_Key.Length == MinerSettings.LengthKey[8]))
                 {
                     try
                     {
@@ -148,14 +148,14 @@ namespace solvoVo
                         if (MtRed != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, MtRed.balance_double);
-                            this.CommonFunc(MtRed.balance_double);
+                            this.ShowBalance(MtRed.balance_double);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                if (((API_Key.Length == MinerSettings.LenghtKey[9]) && (Pool == MinerSettings.PoolNameGl[9])) && (API_Key.Length == MinerSettings.LenghtKey[9]))
+                if (((API_Key.Length == MinerSettings.LengthKey[9]) && (Pool == MinerSettings.PoolNameGl[9])) && (API_Key.Length == MinerSettings.LengthKey[9]))
                 {
                     try
                     {
@@ -163,14 +163,14 @@ namespace solvoVo
                         if (ABCPool != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, ABCPool.confirmed_rewards);
-                            this.CommonFunc(ABCPool.confirmed_rewards);
+                            this.ShowBalance(ABCPool.confirmed_rewards);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[10]) && (Pool == MinerSettings.PoolNameGl[10])) && (API_Key.Length == MinerSettings.LenghtKey[10]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[10]) && (Pool == MinerSettings.PoolNameGl[10])) && (API_Key.Length == MinerSettings.LengthKey[10]))
                 {
                     try
                     {
@@ -178,7 +178,7 @@ namespace solvoVo
                         if (mak != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, mak.confirmed_rewards_double);
-                            this.CommonFunc(mak.confirmed_rewards_double);
+                            this.ShowBalance(mak.confirmed_rewards_double);
                         }
                     }
                     catch (Exception)
@@ -193,14 +193,14 @@ namespace solvoVo
                         if (mak != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, mak.account_stat.user_balance_double);
-                            this.CommonFunc(mak.account_stat.user_balance_double);
+                            this.ShowBalance(mak.account_stat.user_balance_double);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                else if (((API_Key.Length == MinerSettings.LenghtKey[13]) && (Pool == MinerSettings.PoolNameGl[13])) && (API_Key.Length == MinerSettings.LenghtKey[13]))
+                else if (((API_Key.Length == MinerSettings.LengthKey[13]) && (Pool == MinerSettings.PoolNameGl[13])) && (API_Key.Length == MinerSettings.LengthKey[13]))
                 {
                     try
                     {
@@ -208,7 +208,7 @@ namespace solvoVo
                         if (TripleMining != null)
                         {
                             WorkWithSummaryList.AddBalance(NumberInSummaryList, TripleMining.confirmed_reward_double);
-                            this.CommonFunc(TripleMining.confirmed_reward_double);
+                            this.ShowBalance(TripleMining.confirmed_reward_double);
                         }
                     }
                     catch (Exception)
@@ -220,7 +220,7 @@ namespace solvoVo
 
 
         }
-        private void CommonFunc(double hl)
+        private void ShowBalance(double hl)
         {
             this.greenBird.Visibility = Visibility.Visible;
 
@@ -230,7 +230,7 @@ namespace solvoVo
 
 
 
-        string getUfaSoftArgiment()
+        string getUfaSoftArgument()
         {
             string argloc = "";
             string arguse = "";
@@ -261,14 +261,14 @@ namespace solvoVo
             return argum;
         }
 
-        string getPoclbmArgiment(ref string strToLogReturn)
+        string getPoclbmArgument(ref string strToLogReturn)
         {
             string argloc = "";
             string arguse = "";
             string argum = "";
             try
             {
-                StringBuilder buldStr = new StringBuilder();
+                StringBuilder buildStr = new StringBuilder();
                 string device = getDevice();
                 string worksize = getWorkSize();
 
@@ -278,7 +278,7 @@ namespace solvoVo
                 if (UserPrL != "" && PasswPrL != "" && PoolPrL != "" && PortPrL != "")
                 {
                     argloc = UserPrL + ":" + PasswPrL.Replace("@", "%40") + "@" + PoolPrL + ":" + PortPrL + " ";
-                    buldStr.Append(UserPrL + ":password@" + PoolPrL + ":" + PortPrL + " ");
+                    buildStr.Append(UserPrL + ":password@" + PoolPrL + ":" + PortPrL + " ");
                 }
                 #endregion
 
@@ -288,7 +288,7 @@ namespace solvoVo
                     argloc += UserSecL + ":" + PasswSecL.Replace("@", "%40") + "@" + PoolSecL + ":" + PortSecL + " ";
                    
 
-                    buldStr.Append(UserSecL + ":password@" + PoolSecL + ":" + PortSecL + " ");
+                    buildStr.Append(UserSecL + ":password@" + PoolSecL + ":" + PortSecL + " ");
                 }
 
                 #endregion
@@ -314,8 +314,8 @@ namespace solvoVo
                 #endregion
 
                 #region aggression
-                if (AgressionL != null && AgressionL != "")
-                    arguse += ("-s" + ((13 - int.Parse(AgressionL)) * 0.001).ToString() + " ").Replace(",", ".");
+                if (AggressionL != null && AggressionL != "")
+                    arguse += ("-s" + ((13 - int.Parse(AggressionL)) * 0.001).ToString() + " ").Replace(",", ".");
                 #endregion 
 
                 #region toler
@@ -360,16 +360,16 @@ namespace solvoVo
 
                 argum = arguse + argloc;
                 
-                strToLogReturn = "poclbm" + arguse + buldStr.ToString();
+                strToLogReturn = "poclbm" + arguse + buildStr.ToString();
             }
             catch (Exception)
             {
-                LogFile.Add("getPoclbmArgiment",1);
+                LogFile.Add("getPoclbmArgument",1);
             }
             return argum;
         }
 
-        string getPhoenixArgiment(ref string strToLogReturn)
+        string getPhoenixArgument(ref string strToLogReturn)
         {
             string argloc = "";
             string arguse = "";
@@ -377,7 +377,7 @@ namespace solvoVo
 
             try
             {
-                StringBuilder buldStr = new StringBuilder();
+                StringBuilder buildStr = new StringBuilder();
                 string device = getDevice();
                 string worksize = getWorkSize();
 
@@ -386,7 +386,7 @@ namespace solvoVo
                 {
                     argloc = "-u http://" + UserPrL + ":" + PasswPrL + "@" + PoolPrL + ":" + PortPrL + "/ ";
 
-                    buldStr.Append("-u http://" + UserPrL + ":password@" + PoolPrL + ":" + PortPrL + "/ ");
+                    buildStr.Append("-u http://" + UserPrL + ":password@" + PoolPrL + ":" + PortPrL + "/ ");
                 }
                 #endregion
 
@@ -394,7 +394,7 @@ namespace solvoVo
                 if (UserSecL != "" && PasswSecL != "" && PoolSecL != "" && PortSecL != "")
                 {
                     argloc += "-b http://" + UserSecL + ":" + PasswSecL + "@" + PoolSecL + ":" + PortSecL + "/ ";
-                    buldStr.Append("-b http://" + UserSecL + ":password@" + PoolSecL + ":" + PortSecL + "/ ");
+                    buildStr.Append("-b http://" + UserSecL + ":password@" + PoolSecL + ":" + PortSecL + "/ ");
                 }
 
                 #endregion
@@ -406,9 +406,9 @@ namespace solvoVo
                 if (KernelL != null && KernelL != "")
                     NameKernel = KernelL;
 
-                if (AgressionL != null && AgressionL != "")
+                if (AggressionL != null && AggressionL != "")
                 {
-                    NameAggression = AgressionL;
+                    NameAggression = AggressionL;
                 }
 
                 arguse += NameKernel == "" ? "phatk " : NameKernel + " ";
@@ -460,24 +460,24 @@ namespace solvoVo
 
                 argum = argloc + arguse ;
               
-                buldStr.Append(arguse);
+                buildStr.Append(arguse);
 
-                strToLogReturn = "phoenix" + buldStr.ToString();
+                strToLogReturn = "phoenix" + buildStr.ToString();
             }
             catch (Exception)
             {
-                LogFile.Add("getPhoenixArgiment", 1);
+                LogFile.Add("getPhoenixArgument", 1);
             }
             return argum;
         }
 
-        string getDiabloArgiment(ref string strToLogReturn)
+        string getDiabloArgument(ref string strToLogReturn)
         {
 
             string Arg = "";
             try
             {
-                StringBuilder buldStr = new StringBuilder();
+                StringBuilder buildStr = new StringBuilder();
                 string device = getDevice();
                 string worksize = getWorkSize();
 
@@ -487,7 +487,7 @@ namespace solvoVo
                 if (UserPrL != "" && PasswPrL != "" && PoolPrL != "" && PortPrL != "")
                 {
                     argloc = "-u " + UserPrL + " -p " + PasswPrL + " -o " + PoolPrL + " -r " + PortPrL + " ";
-                    buldStr.Append("-u " + UserPrL + " -p password -o " + PoolPrL + " -r " + PortPrL + " ");
+                    buildStr.Append("-u " + UserPrL + " -p password -o " + PoolPrL + " -r " + PortPrL + " ");
                 }
                 #endregion
 
@@ -495,7 +495,7 @@ namespace solvoVo
                 if (UserSecL != "" && PasswSecL != "" && PoolSecL != "" && PortSecL != "")
                 {
                     argloc += "-u" + UserSecL + " -p" + PasswSecL + " -o" + PoolSecL + " -r" + PortSecL + " ";
-                    buldStr.Append("-u" + UserSecL + " -ppassword -o" + PoolSecL + " -r" + PortSecL + " ");
+                    buildStr.Append("-u" + UserSecL + " -ppassword -o" + PoolSecL + " -r" + PortSecL + " ");
                 }
 
                 #endregion
@@ -506,9 +506,9 @@ namespace solvoVo
                     arguse += "-D " + (DeviceSelectItem + 1) + " ";
                 }
 
-                if (VectrosDiabloL != null && VectrosDiabloL != "")
+                if (VectorsDiabloL != null && VectorsDiabloL != "")
                 {
-                    arguse += "-v " + VectrosDiabloL + " ";
+                    arguse += "-v " + VectorsDiabloL + " ";
                 }
 
 
@@ -528,13 +528,13 @@ namespace solvoVo
                 #endregion
                 Arg = argloc + arguse;
        
-                buldStr.Append(arguse);
+                buildStr.Append(arguse);
 
-                strToLogReturn = "diablo" + buldStr.ToString();
+                strToLogReturn = "diablo" + buildStr.ToString();
             }
             catch (Exception)
             {
-                LogFile.Add("getDiabloArgiment", 1);
+                LogFile.Add("getDiabloArgument", 1);
             }
             return Arg;
 
@@ -542,13 +542,13 @@ namespace solvoVo
 
 
 
-        string getCgminerArgiment(ref string strToLogReturn)
+        string getCgminerArgument(ref string strToLogReturn)
         {
 
             string Arg = "";
             try
             {
-                StringBuilder buldStrRet = new StringBuilder();
+                StringBuilder buildStrRet = new StringBuilder();
 
                 string argloc = "";
                 string arguse = "";
@@ -556,7 +556,7 @@ namespace solvoVo
                 if (UserPrL != "" && PasswPrL != "" && PoolPrL != "" && PortPrL != "")
                 {
                     argloc += " -o http://" + PoolPrL + ":" + PortPrL + " -u " + UserPrL + " -p " + PasswPrL;
-                    buldStrRet.Append(" -o http://" + PoolPrL + ":" + PortPrL + " -u " + UserPrL + " -p password");
+                    buildStrRet.Append(" -o http://" + PoolPrL + ":" + PortPrL + " -u " + UserPrL + " -p password");
                 }
                 #endregion
 
@@ -564,7 +564,7 @@ namespace solvoVo
                 if (UserSecL != "" && PasswSecL != "" && PoolSecL != "" && PortSecL != "")
                 {
                     argloc += " -o http://" + PoolSecL + ":" + PortSecL + " -u " + UserSecL + " -p " + PasswSecL;
-                    buldStrRet.Append(" -o http://" + PoolSecL + ":" + PortSecL + " -u " + UserSecL + " -p password");
+                    buildStrRet.Append(" -o http://" + PoolSecL + ":" + PortSecL + " -u " + UserSecL + " -p password");
                 }
 
                 #endregion
@@ -600,7 +600,7 @@ namespace solvoVo
                     arguse += " --intensity " + this.Intensity_Cg_Gl;
 
 
-                if (EnbaleCPU)
+                if (EnableCPU)
                 {
                     arguse += " --enable-cpu ";
                     arguse += " --cpu-threads " + CPUThreadsCount;
@@ -620,8 +620,8 @@ namespace solvoVo
                     if (Worksize_Cg_Gl != -1)
                         arguse += " --worksize " + Worksize_Cg_Gl;
 
-                    if (Vector_Gg_Gl != -1)
-                        arguse += " --vectors " + Vector_Gg_Gl;
+                    if (Vector_Cg_Gl != -1)
+                        arguse += " --vectors " + Vector_Cg_Gl;
 
                     if (DefaultIntens)
                     {
@@ -673,7 +673,7 @@ namespace solvoVo
                         arguse += " --socks-proxy " + ProxyIpTextB_Cg_Gl + ":" + PortProxyTextB_Cg_Gl;
                 }
                 Arg = " --api-port " + portStatic + " --api-listen --api-allow W:127.0.0.1 " + arguse + argloc;
-                strToLogReturn = "cgminer --api-port " + portStatic + " --api-listen --api-allow W:127.0.0.1 " + arguse + buldStrRet;
+                strToLogReturn = "cgminer --api-port " + portStatic + " --api-listen --api-allow W:127.0.0.1 " + arguse + buildStrRet;
                 portStatic++;
                 AllArgumentGl = Arg;
 
@@ -682,7 +682,7 @@ namespace solvoVo
             }
             catch (Exception)
             {
-                LogFile.Add("getCgminerArgiment", 1);
+                LogFile.Add("getCgminerArgument", 1);
             }
             return Arg;
 
@@ -740,8 +740,8 @@ namespace solvoVo
                 #region 4) сохранение списка галочек (vectors:1,2,4,8)
                 try
                 {
-                    foreach (bool vecctorBelement in VectorsBMas)
-                        settingString.Append(vecctorBelement ? 1 + sepGl : 0 + sepGl);
+                    foreach (bool vectorBElement in VectorsBMas)
+                        settingString.Append(vectorBElement ? 1 + sepGl : 0 + sepGl);
                 }
                 catch (Exception)
                 {
@@ -764,8 +764,8 @@ namespace solvoVo
 
                 try
                 {
-                    foreach (int aggresionElement in AgressionLMas)
-                        settingString.Append(aggresionElement + sepGl);
+                    foreach (int aggressionElement in AggressionLMas)
+                        settingString.Append(aggressionElement + sepGl);
                 }
                 catch (Exception)
                 {
@@ -839,7 +839,7 @@ namespace solvoVo
 
                 try
                 {
-                    settingString.Append(VectrosDiabloL + sepGl);
+                    settingString.Append(VectorsDiabloL + sepGl);
                 }
                 catch (Exception)
                 {
@@ -922,14 +922,14 @@ namespace solvoVo
 
                 #region 22) Значение устройств в список для cgminer
 
-                StringBuilder buldStr = new StringBuilder();
+                StringBuilder buildStr = new StringBuilder();
                 for (int i = 0; i < this.AllDevCgminer.Count; i++)
                 {
-                    buldStr.Append(AllDevCgminer[i] + ((i == AllDevCgminer.Count - 1) ? "" : ","));
+                    buildStr.Append(AllDevCgminer[i] + ((i == AllDevCgminer.Count - 1) ? "" : ","));
                 }
                 try
                 {
-                    settingString.Append(string.Concat(buldStr, sepGl, sepGl));
+                    settingString.Append(string.Concat(buildStr, sepGl, sepGl));
                 }
                 catch (Exception)
                 {
@@ -966,7 +966,7 @@ namespace solvoVo
                 #region 24) Значение чекбокса CPU Enable
                 try
                 {
-                    settingString.Append(EnbaleCPU ? 1 + sepGl : 0 + sepGl);
+                    settingString.Append(EnableCPU ? 1 + sepGl : 0 + sepGl);
                 }
                 catch (Exception)
                 {
@@ -1099,7 +1099,7 @@ namespace solvoVo
             #region Vector
             try
             {
-                settingString.Append(Vector_Gg_int + sepGl);
+                settingString.Append(Vector_Cg_int + sepGl);
             }
             catch (Exception)
             {
@@ -1297,7 +1297,7 @@ namespace solvoVo
 
             return settingString.ToString();
         }
-        public string GetIdentiti()
+        public string GetIdentity()
         {
             StringBuilder settingString = new StringBuilder();
 
@@ -1342,7 +1342,7 @@ namespace solvoVo
             }
             catch (Exception)
             {
-                LogFile.Add("GetIdentiti",1);
+                LogFile.Add("GetIdentity",1);
 
             }
 

@@ -26,7 +26,7 @@ namespace solvoVo
                                              "https://pool.itzod.ru/apiex.php?act=",
                                              "http://api.triplemining.com/json/"};
 
-        public static readonly byte[] LenghtKey = {32,32,32,40,30,35,45,38,32,64,64,1,32,32};
+        public static readonly byte[] LengthKey = {32,32,32,40,30,35,45,38,32,64,64,1,32,32};
 
         public static List<PoolAdrWork> AllPoolList = new List<PoolAdrWork>();
 
@@ -60,13 +60,13 @@ namespace solvoVo
         internal TextBlock UserL, PasswL, PoolL, PortL, StartUpL, BackUpL, MinerL, DeviceTB, AddDevInCgminer, FPGACountTB,
                            DefaultTB, KernelT_CG, VectorT_Cg, IntensityT_Cg, QueueT_Cg, GPUThread_Cg, FailOverTB, NetDelayTB,
                            NoPoolDisableTB, NoRestartGPUTB, RefreshTimeText_Cg, msTB, ExtraFlags_Cg_TextBlock, ProxyTB, IpLB,
-                           PortProxyLB, HD5TB, VectorsTB, FastloopTB, VectorsProxy, VectorsProxyTextBlock, AggresioLB,
+                           PortProxyLB, HD5TB, VectorsTB, FastloopTB, VectorsProxy, VectorsProxyTextBlock, AggressionLB,
                            KernelLang, WorkSizeLB, KernelTB, CPUblock, CPUThreadLB, TempBlock, TempLB, TempTarget_CgBlock,
                            TempOverHeat_CgBlock, TempCutOff_CgBlock, ProxyTB_, EngineBlock_Cg, EngineTB_Cg_TextBlock, MHzTB,
                            IfL, RestartL, WhenL, BackupServDopTB, SendEmailCBText, SettingsSMTP, SMTPServer_TB, SMTPPort_TB,
                            EmailSend_TB, PasswordEmailSend_TB, PoolName, APIKeyTextBlock, BalanceTB, EnableCPUTB, ThreadCPUTB,
                            LitecoinTB, CPUMiningTB, AllCPU_TB, TB_1, TB_2, TB_3, TB_4, TB_5, TB_6, TB_7, TB_8, TB_9, TB_10,
-                           TB_11, TB_12, ComandL, AutoStartWorker, HashL, HashMHTB, AcceptL, AcceptedTB, LastAtTB, TimeAcceptTB;
+                           TB_11, TB_12, CommandL, AutoStartWorker, HashL, HashMHTB, AcceptL, AcceptedTB, LastAtTB, TimeAcceptTB;
 
         internal TextBox UserPrTB, PoolPrTB, PortPrTB, UserSecTB, PoolSecTB, PortSecTB, RefreshTime_Cg, ExtraFlags_Cg,
                          ProxyIpTextB, PortProxyTextB, VectorsDiabloTB, TemVideoTB, TempTarget_CgText, TempOverHeat_CgText,
@@ -222,7 +222,7 @@ namespace solvoVo
             VectorsProxyTextBlock = AddTo(AdvPropGR2, new TextBlock());
             VectorsDiabloTB = AddTo(AdvPropGR2, new TextBox());
             VectorsDiabloTB.TextChanged += VectorsDiabloTB_TextChanged;
-            AggresioLB = AddTo(AdvPropGR2, new TextBlock());
+            AggressionLB = AddTo(AdvPropGR2, new TextBlock());
             KernelLang = AddTo(AdvPropGR2, new TextBlock());
             WorkSizeLB = AddTo(AdvPropGR2, new TextBlock());
             AgrCB = AddTo(AdvPropGR2, new ComboBox());
@@ -389,7 +389,7 @@ namespace solvoVo
             TB_12 = AddTo(MiningCPUSP, new TextBlock());
 
             // Command line, status and start/stop
-            ComandL = AddTo(AdvancedGR, new TextBlock());
+            CommandL = AddTo(AdvancedGR, new TextBlock());
             AutoCheck = AddTo(AdvancedGR, new CheckBox());
             AutoCheck.Checked += CheckBox_Checked;
             AutoCheck.Unchecked += CheckBox_Unchecked;

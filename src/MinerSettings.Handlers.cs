@@ -36,9 +36,9 @@ namespace solvoVo
                     this.PoolAndAddressCurLoc.Adr = apikey.Text.Trim();
                     this.PoolAndAddressCurLoc.Pool = CurPool;
                     this.CheckPoolAdr();
-                    if (this.updateTimerBalnce != null)
-                        this.updateTimerBalnce.Dispose();
-                    this.updateTimerBalnce = new Timer(this.GetBalnce, null, TimeSpan.Zero, this.timerUpdateBalance);
+                    if (this.updateTimerBalance != null)
+                        this.updateTimerBalance.Dispose();
+                    this.updateTimerBalance = new Timer(this.GetBalance, null, TimeSpan.Zero, this.timerUpdateBalance);
                 }
             }
             catch (Exception)
@@ -58,17 +58,17 @@ namespace solvoVo
         {
             try
             {
-                bool IsPoolFined = false;
+                bool IsPoolFound = false;
                 for (byte i = 0; i < AllPoolList.Count; i++)
                 {
                     if (AllPoolList[i].Pool == PoolAndAddressCurLoc.Pool)
                     {
                         AllPoolList[i].Adr = this.PoolAndAddressCurLoc.Adr;
-                        IsPoolFined = true;
+                        IsPoolFound = true;
                         break;
                     }
                 }
-                if (!IsPoolFined)
+                if (!IsPoolFound)
                 {
                     PoolAdrWork temp = new PoolAdrWork(PoolAndAddressCurLoc.Pool, PoolAndAddressCurLoc.Adr);
                     AllPoolList.Add(temp);
@@ -175,8 +175,8 @@ namespace solvoVo
                 int j = ExeCB.SelectedIndex;
                 if (j < VectorsBMas.Length)
                     VectorsCH.IsChecked = VectorsB = VectorsBMas[j];
-                if (j < AgressionLMas.Length && AgressionLMas[j] != -1)
-                    AgrCB.SelectedIndex = AgressionLMas[j];
+                if (j < AggressionLMas.Length && AggressionLMas[j] != -1)
+                    AgrCB.SelectedIndex = AggressionLMas[j];
                 if (j < WorksizeLMasInt.Length)
                     WorksizeCB.SelectedIndex = WorksizeLMasInt[j];
             }
@@ -268,14 +268,14 @@ namespace solvoVo
 
         private void VectorsDiabloTB_TextChanged(object sender, TextChangedEventArgs e)
         {
-            VectrosDiabloL = VectorsDiabloTB.Text;
+            VectorsDiabloL = VectorsDiabloTB.Text;
         }
 
         private void AgrCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            AgressionL = AgrCB.SelectedItem == null ? "" : AgrCB.SelectedItem.ToString();
-            if (ExeCB.SelectedIndex >= 0 && ExeCB.SelectedIndex < AgressionLMas.Length)
-                AgressionLMas[ExeCB.SelectedIndex] = AgrCB.SelectedIndex;
+            AggressionL = AgrCB.SelectedItem == null ? "" : AgrCB.SelectedItem.ToString();
+            if (ExeCB.SelectedIndex >= 0 && ExeCB.SelectedIndex < AggressionLMas.Length)
+                AggressionLMas[ExeCB.SelectedIndex] = AgrCB.SelectedIndex;
         }
 
         private void KernelCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -356,13 +356,13 @@ namespace solvoVo
         {
             if ((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem", "").Replace(":", "").Trim() != defaultST)
             {
-                Vector_Gg_Gl = int.Parse((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem", "").Replace(":", "").Trim());
+                Vector_Cg_Gl = int.Parse((e.AddedItems)[0].ToString().Replace("System.Windows.Controls.ComboBoxItem", "").Replace(":", "").Trim());
             }
             else
             {
-                Vector_Gg_Gl = -1;
+                Vector_Cg_Gl = -1;
             }
-            Vector_Gg_int = VectorCB_CG.SelectedIndex;
+            Vector_Cg_int = VectorCB_CG.SelectedIndex;
         }
         #endregion
 
@@ -622,7 +622,7 @@ namespace solvoVo
                     if (number != -1)
                     {                        
                         WorkWithSummaryList.CheckAutoStart(number, true);
-                        br();
+                        OnUpdateSummary();
                     }
                 }));
         }
@@ -634,7 +634,7 @@ namespace solvoVo
             AutoCheck.Checked += new RoutedEventHandler(CheckBox_Checked);
         }
 
-        public void UhcheckUncheck()
+        public void UncheckCheck()
         {
             AutoCheck.Unchecked -= new RoutedEventHandler(CheckBox_Unchecked);
             AutoCheck.IsChecked = false;
@@ -655,7 +655,7 @@ namespace solvoVo
                         if (number != -1)
                         {
                             WorkWithSummaryList.CheckAutoStart(number, false);
-                            br();
+                            OnUpdateSummary();
                         }
                     }));
         }
@@ -866,13 +866,13 @@ namespace solvoVo
         private void EnableCPUCB_Checked(object sender, RoutedEventArgs e)
         {
             CountThreadCPUMiningCB.IsEnabled = true;
-            EnbaleCPU = true;
+            EnableCPU = true;
         }
 
         private void EnableCPUCB_Unchecked(object sender, RoutedEventArgs e)
         {
             CountThreadCPUMiningCB.IsEnabled = false;
-            EnbaleCPU = false;
+            EnableCPU = false;
         }
         #endregion
 

@@ -16,7 +16,7 @@ namespace solvoVo
 {
     public partial class MinerSettings : UserControl
     {
-        private void SetMiningParametrs(string email, string password, int number)
+        private void SetMiningParameters(string email, string password, int number)
         {
             try
             {
@@ -65,7 +65,7 @@ namespace solvoVo
             PortPrTB.Text = port;
             PasswPrTB.Password = password;
             bool wasStarted = IsStart;
-            SetMiningParametrs(user, password, NumberVideoGlobal);
+            SetMiningParameters(user, password, NumberVideoGlobal);
             if (!wasStarted && IsStart)
                 MainStart(ref IsStart, StartStopBT, false);
         }
@@ -139,8 +139,8 @@ namespace solvoVo
         public void StopFromMainWin(params bool[] flag)
         {
             IsOptimal = false;
-            if (updateTimerBalnce != null) // the worker is dropped: its balance updates stop too
-                updateTimerBalnce.Dispose();
+            if (updateTimerBalance != null) // the worker is dropped: its balance updates stop too
+                updateTimerBalance.Dispose();
             MainStop(ref IsStart, StartStopBT, flag);
         }
 
@@ -152,7 +152,7 @@ namespace solvoVo
                 if (hidePayout)
                     OnHidePayout();
                 MineStartFunc();
-                ChangeButtonContexAfterStart(buttonStartStop);
+                ChangeButtonContentAfterStart(buttonStartStop);
                 isStart = true;
                 EnableFalse();
                 if (AcceptTotal == 0)
@@ -172,19 +172,19 @@ namespace solvoVo
             {
                 if (!ShowStartCG)
                 {
-                    AddComandInTextBox(string.Format("{0} Stopped", DateTime.Now));
+                    AddCommandInTextBox(string.Format("{0} Stopped", DateTime.Now));
                     ShowStartCG = true;
                 }
 
                 if (API_Cgminer_obj != null)
                     API_Cgminer_obj.CrashAll();
-                ChangeButtonContexAfterStop(buttonStartStop);
+                ChangeButtonContentAfterStop(buttonStartStop);
                 StopMine();
                 WorkWithCounterMin(true);
                 isStart = false;
 
                 if (flag.Length == 0)
-                    ShowOutData(ComandHashMS[0]);
+                    ShowOutData(CommandHashMS[0]);
                 EnableTrue();
                 FPGACountTB.Visibility = System.Windows.Visibility.Collapsed;
                 AcceptCur = 0;
@@ -200,7 +200,7 @@ namespace solvoVo
             }
         }
 
-        public void ChangeButtonContexAfterStart(Button buttonStartStop)
+        public void ChangeButtonContentAfterStart(Button buttonStartStop)
         {
             try
             {
@@ -208,11 +208,11 @@ namespace solvoVo
             }
             catch (Exception ex)
             {
-                LogFile.Add("ChangeButtonContexAfterStart");
+                LogFile.Add("ChangeButtonContentAfterStart");
             }
         }
 
-        public void ChangeButtonContexAfterStop(Button buttonStartStop)
+        public void ChangeButtonContentAfterStop(Button buttonStartStop)
         {
             try
             {
@@ -220,7 +220,7 @@ namespace solvoVo
             }
             catch (Exception ex)
             {
-                LogFile.Add("ChangeButtonContexAfterStop");
+                LogFile.Add("ChangeButtonContentAfterStop");
             }
         }
 
@@ -240,7 +240,7 @@ namespace solvoVo
                 }
                 HashMHTB.Text = "0 MH/s";
                 string acceptWithReject = string.Format(ForShowShares, AcceptTotal, RejTotal);
-                UpdateInSummary(0.0, acceptWithReject, true, (int)ColorUpdateSumary.Stopped);
+                UpdateInSummary(0.0, acceptWithReject, true, (int)ColorUpdateSummary.Stopped);
                 if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32])
                     JavaProc.RemoveProc();
                
@@ -271,7 +271,7 @@ namespace solvoVo
             catch (Exception ex) { }
         }
 
-        private void AddComandInTextBox(string outLine)
+        private void AddCommandInTextBox(string outLine)
         {
             try
             {
@@ -298,7 +298,7 @@ namespace solvoVo
             }
             catch (Exception ex)
             {
-                LogFile.Add("AddComandInTextBox");
+                LogFile.Add("AddCommandInTextBox");
             }
         }
 
@@ -326,11 +326,11 @@ namespace solvoVo
             {
                 UpdateGUI(delegate
                 {
-                    ListAllComand.AddInMas(line);
+                    ListAllCommand.AddInMas(line);
                     LogFile.Add(WorkerName + "  " + line);
                     OnNewOutputLine(line);
                     ComLineTextB.Text = "";
-                    string[] ffff = ListAllComand.GetMass();
+                    string[] ffff = ListAllCommand.GetMass();
                     foreach (string s in ffff)
                     {
                         if (s.Trim() != string.Empty)
@@ -526,15 +526,15 @@ namespace solvoVo
                 string args = "";
                 string s = "";
                 if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Poclbm])
-                    args = getPoclbmArgiment(ref s);
+                    args = getPoclbmArgument(ref s);
                 else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Phoenix])
-                    args = getPhoenixArgiment(ref s);
+                    args = getPhoenixArgument(ref s);
                 else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32])
-                    args = getDiabloArgiment(ref s);
+                    args = getDiabloArgument(ref s);
                 else if (CurMiner == Ufa64Exe || CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32])
-                    args = getUfaSoftArgiment();
+                    args = getUfaSoftArgument();
                 else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer])
-                    args = getCgminerArgiment(ref s);
+                    args = getCgminerArgument(ref s);
                 LogFile.Add(string.Format("Start miner {0}", s));
                 MainProc = new Process
                 {
@@ -555,14 +555,14 @@ namespace solvoVo
                     MainProc.ProcessorAffinity = (IntPtr)CounProcc;
 
                 string acceptWithReject = string.Format(ForShowShares, AcceptTotal, RejTotal);
-                UpdateInSummary(0.0, acceptWithReject, true, (int)ColorUpdateSumary.Applay, (int)ColorUpdateSumary.Start);
+                UpdateInSummary(0.0, acceptWithReject, true, (int)ColorUpdateSummary.Applay, (int)ColorUpdateSummary.Start);
                 if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer])
                 {
                     if (API_Cgminer_obj != null)
                         API_Cgminer_obj.CrashAll();
                     API_Cgminer_obj = new API_cgminer(new Global.ForShowCgminerData(ShowInfoFromCgminer), 
                         new Global.ForZeroCounterToRestart(WorkWithCounterMin), new Global.ForShowFPGACount(ShowFPGACount),
-                        new Global.StartStopBT_ClickDeleg(NEW_Stop_cgminer_Start_poclbm));
+                        new Global.StartStopBT_ClickDeleg(StopCgminerStartPoclbm));
                     return;
                 }
                 while (IsStart)
@@ -607,7 +607,7 @@ namespace solvoVo
             }
         }
 
-        private void NEW_Stop_cgminer_Start_poclbm()
+        private void StopCgminerStartPoclbm()
         {
             
             StartStopBT_Click(this, null);
@@ -674,7 +674,7 @@ namespace solvoVo
                 IfL.Text = Global.AllPhrases["IF_MinerUC_Text"].ToString();
                 RestartL.Text = Global.AllPhrases["Restarts_MinerUC_Text"].ToString();
                 WhenL.Text = Global.AllPhrases["When_MinerUC_Text"].ToString();
-                ComandL.Text = Global.AllPhrases["CommandLine_MinerUC_Text"].ToString();
+                CommandL.Text = Global.AllPhrases["CommandLine_MinerUC_Text"].ToString();
                 HashL.Text = Global.AllPhrases["Hashrate_MinerUC_Text"].ToString();
                 AcceptL.Text = Global.AllPhrases["Accepted_MinerUC_Text"].ToString();
                 PoolName.Text = Global.AllPhrases["Pool_MinerUC_Text"].ToString();
@@ -687,7 +687,7 @@ namespace solvoVo
                     StartStopBT.Content = Global.AllPhrases["Start_Button"].ToString();
                 VectorsProxyTextBlock.Text = Global.AllPhrases["Vectors_MinerUC_Text"].ToString();
                 VectorsTB.Text = Global.AllPhrases["Vectors_MinerUC_Text"].ToString();
-                AggresioLB.Text = Global.AllPhrases["Aggressioon_MinerUC_Text"].ToString();
+                AggressionLB.Text = Global.AllPhrases["Aggressioon_MinerUC_Text"].ToString();
                 FastloopTB.Text = Global.AllPhrases["Fastloop_MinerUC_Text"].ToString();
                 ProxyTB.Text = Global.AllPhrases["Proxy_MinerUC_Text"].ToString();
                 PortProxyLB.Text = Global.AllPhrases["Port_MinerUC_Text"].ToString();
@@ -752,16 +752,16 @@ namespace solvoVo
             try
             {
                 apikey.Text = "";
-                if (updateTimerBalnce != null)
-                    updateTimerBalnce.Dispose();
-                updateTimerBalnce = null;
+                if (updateTimerBalance != null)
+                    updateTimerBalance.Dispose();
+                updateTimerBalance = null;
                 BalanceTB.Visibility = ImgBTC.Visibility = greenBird.Visibility = System.Windows.Visibility.Collapsed;
                 CurPool = e.AddedItems[0].ToString();
                 sbyte num = FindInMas(CurPool);
                 if (num == -1)
                     return;
                 NumberSelPool = num;
-                CountSymbInAddress = LenghtKey[num];
+                CountSymbInAddress = LengthKey[num];
                 for (int i = 0, poll_sie = AllPoolList.Count; i < poll_sie; i++)
                 {
                     if (AllPoolList[i].Pool == CurPool)

@@ -16,11 +16,11 @@ namespace solvoVo
     {
         #region Minersetting
 
-        private void SetCGminerSettings(string[] param, ref int i, int Lenght)
+        private void SetCGminerSettings(string[] param, ref int i, int length)
         {
             string[] AllDev;
             //Пытаемся прочитать настройки версии 0.5.1.0
-            if (Lenght == (8 + (int)Global.CountParam))
+            if (length == (8 + (int)Global.CountParam))
             {
                 AllDev = param[i++].Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
                 for (int j = 0; j < AllDev.Length; j++)
@@ -87,13 +87,13 @@ namespace solvoVo
                 {
                     FastloopCH.IsChecked = false;
                 }
-                for (int k = 0; k < AgressionLMas.Length; k++)
+                for (int k = 0; k < AggressionLMas.Length; k++)
                 {
-                    AgressionLMas[k] = Int32.Parse(paramm[i++]);
+                    AggressionLMas[k] = Int32.Parse(paramm[i++]);
                 }
-                if (j < AgressionLMas.Length && AgressionLMas[j] != -1)
+                if (j < AggressionLMas.Length && AggressionLMas[j] != -1)
                 {
-                    AgrCB.SelectedIndex = AgressionLMas[j];
+                    AgrCB.SelectedIndex = AggressionLMas[j];
                 }
                 KernelCB.SelectedItem = paramm[i++];
                 for (int k = 0; k < WorksizeLMasInt.Length; k++)
@@ -198,9 +198,9 @@ namespace solvoVo
                {
                    outLine = GetFormatStringDiablo(outLine);
                } 
-               AddComandInTextBox(outLine);
+               AddCommandInTextBox(outLine);
                 //хешрейт майнера
-                if (outLine == ComandHashMS[0] || outLine == ReadySt)
+                if (outLine == CommandHashMS[0] || outLine == ReadySt)
                 {
                     UpdateGUI(() => 
                     {
@@ -239,7 +239,7 @@ namespace solvoVo
                 string without0 = line.Replace("\0", "").Replace("\b", "").Replace("\r", "").Replace("\t", "");
                 string onlyWaiting = line.Replace("\0", "").Replace("\b", "").Replace("\t", "").Replace("Waiting...", "");
 
-                if (without0 != ReadySt && without0 != ComandHashMS[0])
+                if (without0 != ReadySt && without0 != CommandHashMS[0])
                 {
                     for (int i = 1; i < word.Length; i++)
                     {
@@ -263,7 +263,7 @@ namespace solvoVo
 
                 onlyWaiting = onlyWaiting.Replace("\r", "");
 
-                if (onlyWaiting.Length < 12 && without0 != ReadySt && without0 != ComandHashMS[0])
+                if (onlyWaiting.Length < 12 && without0 != ReadySt && without0 != CommandHashMS[0])
                 {
                     result = "";
                 }
@@ -377,16 +377,16 @@ namespace solvoVo
                     if (forCheckAliveFPGA[0].Contains("PGA=") && forCheckAliveFPGA2[1].Contains("Alive,"))
                         currentCountFPGA++;                
                 }
-                if (currentCountFPGA != ColvoFPGAGl)
+                if (currentCountFPGA != CountFPGAGl)
                 {
-                    ColvoFPGAGl = currentCountFPGA;
+                    CountFPGAGl = currentCountFPGA;
                     ShowFPGACount(currentCountFPGA);
                 }
                 //All miners (CPU/GPU/FPGA) is stop. Reserv miner running.
-                if (ColvoFPGAGl == 0)
+                if (CountFPGAGl == 0)
                 {
                     if (Global.OnlyNvidiaAndNosSettings)
-                        NEW_Stop_cgminer_Start_poclbm();
+                        StopCgminerStartPoclbm();
 
                     if (Global.NoVideoCardInsystem && AlwaysClose == false)
                     {
@@ -415,7 +415,7 @@ namespace solvoVo
                               hash = forLog[0];
                               if (hash > 0 && ShowStartCG == true)
                               {
-                                  AddComandInTextBox(string.Format("{0} Started", DateTime.Now));
+                                  AddCommandInTextBox(string.Format("{0} Started", DateTime.Now));
                                   ShowStartCG = false;
                               }
                           }
@@ -503,7 +503,7 @@ namespace solvoVo
             }
         }
 
-        private void SumTotalSharesStales(string accept, string rejec, params string[] haradError)//хардварный тоже может быть
+        private void SumTotalSharesStales(string accept, string rejec, params string[] hardError)//хардварный тоже может быть
         {
             try
             {
@@ -532,11 +532,11 @@ namespace solvoVo
                     }
                 }
 
-                if (haradError.Length == 1)
+                if (hardError.Length == 1)
                 {
                     //Harware error
                     ulong tempHard = HardErrorTotal;
-                    HardErrorTotal = ulong.Parse(haradError[0]);
+                    HardErrorTotal = ulong.Parse(hardError[0]);
                     if (HardErrorTotal - tempHard > 0)
                     {
                         LogFile.Add(string.Format("Hardware error: {0}", HardErrorTotal));

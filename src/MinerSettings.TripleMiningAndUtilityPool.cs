@@ -151,7 +151,7 @@ namespace solvoVo
                     {
 
                         string json = "";
-                        string templagePattern3 = @"}\s*}\s*}";
+                        string templatePattern3 = @"}\s*}\s*}";
                         JavaScriptSerializer ser = new JavaScriptSerializer();
                         if (url == "https://mtgox.com/code/data/ticker.php" || url == "https://mtgox.com/api/1/BTCEUR/public/ticker")
                         {
@@ -164,11 +164,11 @@ namespace solvoVo
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[0]))
                         {
-                            string templagePattern1 = "{\"[0-9]*\":";
-                            string templagePattern2 = "\"[0-9]*\":{";
-                            json = Regex.Replace(wc.DownloadString(url), templagePattern1, "[");
-                            json = Regex.Replace(json, templagePattern2, "{");
-                            json = Regex.Replace(json, templagePattern3, "}]}");
+                            string templatePattern1 = "{\"[0-9]*\":";
+                            string templatePattern2 = "\"[0-9]*\":{";
+                            json = Regex.Replace(wc.DownloadString(url), templatePattern1, "[");
+                            json = Regex.Replace(json, templatePattern2, "{");
+                            json = Regex.Replace(json, templatePattern3, "}]}");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[5]))
                         {
@@ -178,14 +178,14 @@ namespace solvoVo
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"alive\"");
                             json = Regex.Replace(json, patternChange3, "},{\"worker_name\":");
-                            json = Regex.Replace(json, templagePattern3, "}]}");
+                            json = Regex.Replace(json, templatePattern3, "}]}");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[7]))
                         {
                             string patternChange1 = @"""workers""\s*:\s*{";
                             string patternChange2 = @":\s*{\s*""last_share""";
                             string patternChange3 = @"}\s*,";
-                            string templagePattern4 = @"}\s*}";
+                            string templatePattern4 = @"}\s*}";
                             string downloadString = wc.DownloadString(url);
                             if (downloadString.Contains("{}") || downloadString.Contains("{ }"))
                             {
@@ -197,26 +197,26 @@ namespace solvoVo
                                 json = Regex.Replace(json, patternChange2, ",\"last_share\"");
                                 json = Regex.Replace(json, patternChange3, "},{\"worker_name\":");
                                 json = json.Replace("},{\"worker_name\": \"wallet\"", "}, \"wallet\"");
-                                json = Regex.Replace(json, templagePattern4, "}]");
+                                json = Regex.Replace(json, templatePattern4, "}]");
                             }
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[2]))
                         {
-                            string templagePattern1 = @"{""[0-9]*"":";
-                            string templagePattern2 = @"""[0-9]*"":{";
-                            string templagePattern4 = @"}\s*}\s*,";
-                            json = Regex.Replace(wc.DownloadString(url), templagePattern1, "[");
-                            json = Regex.Replace(json, templagePattern2, "{");
-                            json = Regex.Replace(json, templagePattern4, "}],");
+                            string templatePattern1 = @"{""[0-9]*"":";
+                            string templatePattern2 = @"""[0-9]*"":{";
+                            string templatePattern4 = @"}\s*}\s*,";
+                            json = Regex.Replace(wc.DownloadString(url), templatePattern1, "[");
+                            json = Regex.Replace(json, templatePattern2, "{");
+                            json = Regex.Replace(json, templatePattern4, "}],");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[6]))
                         {
-                            string templagePattern1 = @"{""[0-9]*"":";
-                            string templagePattern2 = @"""[0-9]*"":{";
-                            string templagePattern4 = @"}\s*}\s*,";
-                            json = Regex.Replace(wc.DownloadString(url), templagePattern1, "[");
-                            json = Regex.Replace(json, templagePattern2, "{");
-                            json = Regex.Replace(json, templagePattern4, "}],");
+                            string templatePattern1 = @"{""[0-9]*"":";
+                            string templatePattern2 = @"""[0-9]*"":{";
+                            string templatePattern4 = @"}\s*}\s*,";
+                            json = Regex.Replace(wc.DownloadString(url), templatePattern1, "[");
+                            json = Regex.Replace(json, templatePattern2, "{");
+                            json = Regex.Replace(json, templatePattern4, "}],");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[1]) && url.Length > MinerSettings.AdrPart1[1].Length)
                         {
@@ -226,7 +226,7 @@ namespace solvoVo
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"shares\"");
                             json = Regex.Replace(json, patternChange3, "},{\"worker_name\":");
-                            json = Regex.Replace(json, templagePattern3, "}]}");
+                            json = Regex.Replace(json, templatePattern3, "}]}");
                             if (json.Length < 40)
                             {
                                 throw new Exception();
@@ -240,19 +240,19 @@ namespace solvoVo
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"mhash\"");
                             json = Regex.Replace(json, patternChange3, "\"},{\"worker_name\":");
-                            json = Regex.Replace(json, templagePattern3, "}]}");
+                            json = Regex.Replace(json, templatePattern3, "}]}");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[9]))
                         {
                             string patternChange1 = @"""workers""\s*:\s*{";
                             string patternChange2 = @":\s*{\s*""alive""";
                             string patternChange3 = @"}\s*,";
-                            string templagePattern4 = @"}\s*}\s*,";
+                            string templatePattern4 = @"}\s*}\s*,";
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"alive\"");
                             json = Regex.Replace(json, patternChange3, "},{\"worker_name\":");
                             json = Regex.Replace(json, "},{\"worker_name\":\\s*\"running_valids\"", "},\"running_valids\"");
-                            json = Regex.Replace(json, templagePattern4, "}],");
+                            json = Regex.Replace(json, templatePattern4, "}],");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[10]) && url.Length > MinerSettings.AdrPart1[10].Length)
                         {
@@ -262,7 +262,7 @@ namespace solvoVo
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"alive\"");
                             json = Regex.Replace(json, patternChange3, "},{\"worker_name\":");
-                            json = Regex.Replace(json, templagePattern3, "}]}");
+                            json = Regex.Replace(json, templatePattern3, "}]}");
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[11] + "getpoolstats"))
                         {
@@ -280,12 +280,12 @@ namespace solvoVo
                             string patternChange1 = @"""workers""\s*:\s*{";
                             string patternChange2 = @":\s*{\s*""shares""";
                             string patternChange3 = @"""\s*}\s*,";
-                            string templagePattern4 = @"}\s*}\s*,";
+                            string templatePattern4 = @"}\s*}\s*,";
                             json = Regex.Replace(wc.DownloadString(url), patternChange1, "\"workers\":[{\"worker_name\":");
                             json = Regex.Replace(json, patternChange2, ",\"shares\"");
                             json = Regex.Replace(json, patternChange3, "\"},{\"worker_name\":");
                             json = Regex.Replace(json, "},{\"worker_name\":\\s*\"total_shares\"", "],\"total_shares\"");
-                            json = Regex.Replace(json, templagePattern4, "}],");
+                            json = Regex.Replace(json, templatePattern4, "}],");
                         }
                         else
                         {

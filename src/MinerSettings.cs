@@ -36,7 +36,7 @@ namespace solvoVo
 
         private bool[] VectorsBMas = new bool[2];
 
-        private int[] AgressionLMas = new int[3];
+        private int[] AggressionLMas = new int[3];
         private int[] WorksizeLMasInt = new int[3];     
         public int[] SizeWork = new int[] { 1, 2, 4, 8, 16, 32, 64, 128, 256, 512, 1024 };
         private int PlatformNumb, DeviceNumb, TimeFallBack = -1;
@@ -53,7 +53,7 @@ namespace solvoVo
         private int NumbThrCPUL;
         private bool DontUseVideoUfaL;
         private bool IsProxy;
-        private string VectrosDiabloL;
+        private string VectorsDiabloL;
         private string ProxyIpTextL;
         private string PortProxyL;
         private int DeviceSelectItem;
@@ -63,7 +63,7 @@ namespace solvoVo
         private bool HD5B;
         private bool VectorsB;
         private string DeviceL;
-        private string AgressionL;
+        private string AggressionL;
         private string KernelL;
         private string WorksizeL;
         private string TolerL;
@@ -87,9 +87,9 @@ namespace solvoVo
         private API_cgminer API_Cgminer_obj;
         private bool CloseApp;
         private byte CountSymbInAddress;
-        private System.Threading.Timer updateTimerBalnce;
+        private System.Threading.Timer updateTimerBalance;
         private int Kernel_Cg_int;
-        private int Vector_Gg_int;
+        private int Vector_Cg_int;
         private bool Proxy_Cg_Gl;
         private string temp;
         private bool IsMouseLBDownIntens;
@@ -100,17 +100,17 @@ namespace solvoVo
         private bool NoRestartGPU_Cg_Gl;
         private bool DefaultIntens;
         private bool DEFAULTSettings_Cg;
-        private bool EnbaleCPU;
+        private bool EnableCPU;
         private bool IsScrypt;
         private int CPUThreadsCount;
         public static string CurrentPool;
         private int TolerPoclbmInt;
         private string AllArgumentGl;
         private bool AlwaysClose;
-        private int ColvoFPGAGl;
+        private int CountFPGAGl;
         private ulong HardErrorTotal;
 
-        private CicleList ListAllComand = new CicleList(HowManyLinesInComLineCB);
+        private CircleList ListAllCommand = new CircleList(HowManyLinesInComLineCB);
         private object ForLockCounProcc = new object();
         private TimeSpan timerUpdateRate = TimeSpan.FromMinutes(1);
         private object forLock = new object();
@@ -122,13 +122,13 @@ namespace solvoVo
         private string FolderWithAllMiner = "Miners";
         private string[] FoldersMiner = new string[] { "Poclbm", "Phoenix", "DiabloMiner", "Ufasoft", "Cgminer" };
         private string[] LastAt = new string[] { "last at", "последняя в", "letzte um" };
-        private string[] ComandHashMS = new string[] { "n/a" };
+        private string[] CommandHashMS = new string[] { "n/a" };
         private string ReadySt = "Please wait";
-        private string[] ComandForGetDevice = new string[] { "-d9999", "-u http://a:v@b:1/ -k phatk2 DEVICE=99" };
+        private string[] CommandForGetDevice = new string[] { "-d9999", "-u http://a:v@b:1/ -k phatk2 DEVICE=99" };
         private int Worksize_Cg_int = 7;
         private string Kernel_Cg_Gl = "poclbm";
         private int Worksize_Cg_Gl = 128;
-        private int Vector_Gg_Gl = 1;
+        private int Vector_Cg_Gl = 1;
         private string ProxyIpTextB_Cg_Gl = "";
         private string PortProxyTextB_Cg_Gl = "";
         private int Intensity_Cg_Gl = -11;
@@ -257,9 +257,9 @@ namespace solvoVo
                 WorksizeLMasInt[f] = -1;
             }
 
-            for (int f = 0; f < AgressionLMas.Length; f++)
+            for (int f = 0; f < AggressionLMas.Length; f++)
             {
-                AgressionLMas[f] = -1;
+                AggressionLMas[f] = -1;
             }
         }
 
@@ -274,7 +274,7 @@ namespace solvoVo
                 NameWorkerInSummaryList = worker.Name = workerName;
                 worker.Share_Stale = "0 ( 0 )";
                 worker.Balance = 0;
-                NumberInSummaryList = WorkWithSummaryList.AddInListAndRetutrnLastIndex(worker);
+                NumberInSummaryList = WorkWithSummaryList.AddInListAndReturnLastIndex(worker);
             }
             catch (System.Exception)
             {
@@ -387,7 +387,7 @@ namespace solvoVo
                 PleaseWaitEvent();
         }
 
-        private void br()
+        private void OnUpdateSummary()
         {
             if (UpdateSummary != null)
                 UpdateSummary();

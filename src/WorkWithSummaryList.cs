@@ -21,7 +21,7 @@ namespace solvoVo
 
         private static object forLock = new object();
 
-        public static int AddInListAndRetutrnLastIndex(WorkerInSummary worker)
+        public static int AddInListAndReturnLastIndex(WorkerInSummary worker)
         {
             lock (forLock)
             {

@@ -23,7 +23,7 @@ namespace solvoVo.Tests
         // the port the next API_cgminer polls: cgminer's base port plus one per API_cgminer made before
         private static int NextPort()
         {
-            return Global.PortForAPI_Cg + (int)typeof(API_cgminer).GetField("dobav", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return Global.PortForAPI_Cg + (int)typeof(API_cgminer).GetField("portOffset", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         private API_cgminer Connect()

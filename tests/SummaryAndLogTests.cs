@@ -17,8 +17,8 @@ namespace solvoVo.Tests
         [Fact]
         public void RowsGetSuccessiveIndexesAndChangesLandOnTheirRow()
         {
-            int first = WorkWithSummaryList.AddInListAndRetutrnLastIndex(Row("summary A"));
-            int second = WorkWithSummaryList.AddInListAndRetutrnLastIndex(Row("summary B"));
+            int first = WorkWithSummaryList.AddInListAndReturnLastIndex(Row("summary A"));
+            int second = WorkWithSummaryList.AddInListAndReturnLastIndex(Row("summary B"));
             Assert.Equal(first + 1, second);
 
             WorkWithSummaryList.AddBalance(second, 0.25);
@@ -40,7 +40,7 @@ namespace solvoVo.Tests
         [Fact]
         public void AChangeForAnUnknownNameChangesNoRow()
         {
-            int index = WorkWithSummaryList.AddInListAndRetutrnLastIndex(Row("summary C"));
+            int index = WorkWithSummaryList.AddInListAndReturnLastIndex(Row("summary C"));
             WorkWithSummaryList.ChangeInList(new WorkerInSummary { ButtonContent = "Stop" }, "no such worker");
             Assert.Equal("Start", WorkWithSummaryList.Read()[index].ButtonContent);
         }

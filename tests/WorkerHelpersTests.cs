@@ -10,7 +10,7 @@ namespace solvoVo.Tests
         [Fact]
         public void CommandLineHistoryKeepsTheLastLinesInOrder()
         {
-            CicleList list = new CicleList(3);
+            CircleList list = new CircleList(3);
             list.AddInMas("a");
             list.AddInMas("b");
             Assert.Equal(new[] { "a", "b" }, list.GetMass());
@@ -22,7 +22,7 @@ namespace solvoVo.Tests
         [Fact]
         public void BlankLinesStayOutOfTheHistory()
         {
-            CicleList list = new CicleList(2);
+            CircleList list = new CircleList(2);
             list.AddInMas("a");
             list.AddInMas(" \r\n");
             list.AddInMas("\n");

@@ -81,7 +81,7 @@ namespace solvoVo
                 string answer = RequestSigned("destination_types", new NameValueCollection());
                 if (answer == null)
                     return false;
-                AvailbDetsti.RootObject types = AvailbDetsti.GetAnswer(answer);
+                AvailableDestinations.RootObject types = AvailableDestinations.GetAnswer(answer);
                 for (int i = 0; i < types.data.types.Count; i++)
                 {
                     names.Add(types.data.types[i].name);

@@ -29,10 +29,10 @@ namespace solvoVo
             {
                 this.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                 int width = sizes[0];
-                int heigth = sizes[1];
+                int height = sizes[1];
                 sizes = new int[2];
                 sizes[0] = width;
-                sizes[1] = heigth;
+                sizes[1] = height;
 
             }
             SetWidthHeight(sizes);
@@ -50,8 +50,8 @@ namespace solvoVo
 
  
     
-        public MesWindow(string title, string mes, int width, int heigth, Global.SaveOrChangeNewTrigger saveDel, Global.DontSaveOrChangeNewTrigger dontSave) :
-            this(title, mes, new[] { width, heigth })
+        public MesWindow(string title, string mes, int width, int height, Global.SaveOrChangeNewTrigger saveDel, Global.DontSaveOrChangeNewTrigger dontSave) :
+            this(title, mes, new[] { width, height })
         {
             InitializeComponent();
             ButtonNo.Visibility = Visibility.Visible;
@@ -151,7 +151,7 @@ namespace solvoVo
             
         }
 
-        public MesWindow(string title,string mes,string link,params int[] razmeru):this(title,mes,razmeru)
+        public MesWindow(string title,string mes,string link,params int[] sizes):this(title,mes,sizes)
         {
            
 

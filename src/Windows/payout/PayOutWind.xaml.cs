@@ -10,7 +10,7 @@ namespace solvoVo
 {
     public partial class PayOutWind : Window
     {
-        const int HeigAddTable = 135;
+        const int HeightAddTable = 135;
         private string PathImg = "/solvoVo;component/Images/";
         private string emailG; // [10.01.2018]
         private string passwordG; // [10.01.2018]
@@ -42,7 +42,7 @@ namespace solvoVo
             GridLengthConverter glc = new GridLengthConverter();
             this.RowAddPayout.Height = (GridLength)glc.ConvertFrom(0);
 
-            this.Height -= HeigAddTable;
+            this.Height -= HeightAddTable;
 
             #endregion
 
@@ -103,9 +103,9 @@ namespace solvoVo
             if (!ShowAddGR)
             {
                 GridLengthConverter glc = new GridLengthConverter();
-                this.RowAddPayout.Height = (GridLength)glc.ConvertFrom(HeigAddTable);
+                this.RowAddPayout.Height = (GridLength)glc.ConvertFrom(HeightAddTable);
 
-                this.Height += HeigAddTable;
+                this.Height += HeightAddTable;
 
                 this.AddPayoutGR.Visibility = Visibility.Visible;
                 ShowAddGR = true;
@@ -195,34 +195,34 @@ namespace solvoVo
             IDDestG = UserPayCB.SelectedIndex;
             if (AllDest.Count != 0 && GetUserDest.data.destinations.Count != 0 && UserPayCB.SelectedIndex != -1)
             {
-                int indexValute = -1;
+                int indexCurrency = -1;
                 for (int i = 0; i < AllDest.Count; i++)
                 {
                     if (AllDest[i] == GetUserDest.data.destinations[UserPayCB.SelectedIndex].type)
                     {
-                        indexValute = i;
+                        indexCurrency = i;
                         break;
                     }
                 }
 
-                this.ValuteIM.Margin = new Thickness(25, 2, 0, 0);
-                if (indexValute == 0)
+                this.CurrencyIM.Margin = new Thickness(25, 2, 0, 0);
+                if (indexCurrency == 0)
                 {
-                    ValuteIM.Source = new BitmapImage(new Uri(this.PathImg + "btc.png", UriKind.RelativeOrAbsolute));
+                    CurrencyIM.Source = new BitmapImage(new Uri(this.PathImg + "btc.png", UriKind.RelativeOrAbsolute));
                 }
-                else if (indexValute == 1 || (indexValute >= 4 && indexValute <= 7))
+                else if (indexCurrency == 1 || (indexCurrency >= 4 && indexCurrency <= 7))
                 {
-                    ValuteIM.Source = new BitmapImage(new Uri(this.PathImg + "rub.png", UriKind.RelativeOrAbsolute));
+                    CurrencyIM.Source = new BitmapImage(new Uri(this.PathImg + "rub.png", UriKind.RelativeOrAbsolute));
                 }
-                else if (indexValute == 2)
+                else if (indexCurrency == 2)
                 {
-                    ValuteIM.Source = new BitmapImage(new Uri(this.PathImg + "eur.png", UriKind.RelativeOrAbsolute));
+                    CurrencyIM.Source = new BitmapImage(new Uri(this.PathImg + "eur.png", UriKind.RelativeOrAbsolute));
                 }
-                else if (indexValute == 3)
+                else if (indexCurrency == 3)
                 {
                     //3 dolar
-                    this.ValuteIM.Margin = new Thickness(27, 2, 0, 0);
-                    ValuteIM.Source = new BitmapImage(new Uri(this.PathImg + "usd.png", UriKind.RelativeOrAbsolute));
+                    this.CurrencyIM.Margin = new Thickness(27, 2, 0, 0);
+                    CurrencyIM.Source = new BitmapImage(new Uri(this.PathImg + "usd.png", UriKind.RelativeOrAbsolute));
                 }
             }
         }
@@ -269,9 +269,9 @@ namespace solvoVo
         {
             UpdateGUI(() =>
             {
-                if (Global50BTC.Root50BTCAsin != null)
+                if (Global50BTC.Root50BTCAsync != null)
                 {
-                    double val = Global50BTC.ValueAsinc;
+                    double val = Global50BTC.ValueAsync;
                 }
             });
         }

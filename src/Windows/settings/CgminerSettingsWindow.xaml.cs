@@ -16,8 +16,8 @@ namespace solvoVo
         private void CloseCgminerWindow_Click_1(object sender, RoutedEventArgs e)
         {
             this.Visibility = Visibility.Collapsed;
-            if(SelectAndLoadAndAplySetting.GetInstance().FormXAML != null)
-                SelectAndLoadAndAplySetting.GetInstance().FormXAML.MainTabControl.IsEnabled = true;
+            if(SelectAndLoadAndApplySetting.GetInstance().FormXAML != null)
+                SelectAndLoadAndApplySetting.GetInstance().FormXAML.MainTabControl.IsEnabled = true;
             this.Close();
 
         }

@@ -113,9 +113,9 @@ namespace solvoVo
             EventOptimalFunc += forOptimal;
             FillingCB();
 
-            ShowAllTrigers(0);
+            ShowAllTriggers(0);
 
-            if(AllTrigers.Items.Count ==0)
+            if(AllTriggers.Items.Count ==0)
             {
                 NewTaskBT_Click(this, null);
             }
@@ -124,13 +124,13 @@ namespace solvoVo
         }
 
         //заполнение списка триггеров задания и выбор указанного пункта
-        private void ShowAllTrigers(int selectindex)
+        private void ShowAllTriggers(int selectindex)
         {
             if (MasAllTrigger.Count != 0)
                 MasAllTrigger.Clear();
 
-            if (AllTrigers.Items.Count != 0)
-                AllTrigers.Items.Clear();
+            if (AllTriggers.Items.Count != 0)
+                AllTriggers.Items.Clear();
 
             using (TaskService ts = new TaskService())
             {
@@ -145,15 +145,15 @@ namespace solvoVo
                             //если версия новее 1.2 то показываем Random Delay and Execution Time Limit
                             Version ver = ts.HighestSupportedVersion;
                             bool newVer = ver >= new Version(1, 2) ? true : false;
-                            ShowOrNoExectTimeLimitRandomDelay(newVer);
+                            ShowOrNoExecTimeLimitRandomDelay(newVer);
                             string n = "";
                             foreach (Trigger tr in t.Definition.Triggers)
                             {
-                                AllTrigers.Items.Add(Descr(tr) + n);
+                                AllTriggers.Items.Add(Descr(tr) + n);
                                 MasAllTrigger.Add(tr);
                                 n += " ";
                             }
-                            AllTrigers.SelectedIndex = selectindex;
+                            AllTriggers.SelectedIndex = selectindex;
                         }
                     }
                     catch
@@ -163,11 +163,11 @@ namespace solvoVo
             }
         }
 
-        private void ShowOrNoExectTimeLimitRandomDelay(bool newVer)
+        private void ShowOrNoExecTimeLimitRandomDelay(bool newVer)
         {
             if (!newVer)
             {
-                RandomDelaySP.Visibility = ExectionSP.Visibility = Visibility.Hidden;
+                RandomDelaySP.Visibility = ExecutionSP.Visibility = Visibility.Hidden;
             }
         }
 
@@ -211,7 +211,7 @@ namespace solvoVo
             NewTaskBT.Content = Global.AllPhrases["New_Trigger_Settings_Text"].ToString();
             SaveTriggerBT.Content = Global.AllPhrases["Save_Trigger_Settings_Text"].ToString();
             DeleteTriggerBT.Content = Global.AllPhrases["Delete_Trigger_Settings_Text"].ToString();
-            ShedulerTitle.Text = Global.AllPhrases["Sheduler_Title_Settings_Text"].ToString();
+            SchedulerTitle.Text = Global.AllPhrases["Sheduler_Title_Settings_Text"].ToString();
             imgClose.ToolTip = Global.AllPhrases["Close_Button"].ToString();
             AutoStartTB.Text = Global.AllPhrases["Autostart_Settings_Text"].ToString();
             OptimalSetBT.Content = Global.AllPhrases["Optimal_Sett_Settings_Text"].ToString();
@@ -450,7 +450,7 @@ namespace solvoVo
             return true;
         }
 
-        private bool CreateTrigers(params int[] index)
+        private bool CreateTriggers(params int[] index)
         {
             TimeSpan stopTimeLimit = new TimeSpan();
             
@@ -740,13 +740,13 @@ namespace solvoVo
             IsSaveNewTrigger = true;
             if(IsNewTask)//новое задание
             {
-                if (CreateTrigers())
+                if (CreateTriggers())
                 {
                     IsNewTask = false;
-                    AllTrigers.SelectionChanged -= new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
-                    ShowAllTrigers(0);//выделяем первый триггер
-                    ViewAllTriggerSettings(MasAllTrigger[AllTrigers.SelectedIndex]);
-                    AllTrigers.SelectionChanged += new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
+                    AllTriggers.SelectionChanged -= new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
+                    ShowAllTriggers(0);//выделяем первый триггер
+                    ViewAllTriggerSettings(MasAllTrigger[AllTriggers.SelectedIndex]);
+                    AllTriggers.SelectionChanged += new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
                     SaveTriggerBT.IsEnabled = false;
                     NewTaskBT.IsEnabled = true;
                     DeleteTriggerBT.IsEnabled = true;
@@ -754,17 +754,17 @@ namespace solvoVo
             }
             else//не новое задание
             {
-                if (AllTrigers.SelectedIndex != -1)
+                if (AllTriggers.SelectedIndex != -1)
                 {
-                    if (!CreateTrigers(CurrentIndex))//сохраняем изменения, затем выделем изменившийся пункт
+                    if (!CreateTriggers(CurrentIndex))//сохраняем изменения, затем выделем изменившийся пункт
                     {
                         return;
                     }
-                    AllTrigers.SelectionChanged -= new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
-                    ShowAllTrigers(CurrentIndex);//выделяем только что измененный триггер
+                    AllTriggers.SelectionChanged -= new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
+                    ShowAllTriggers(CurrentIndex);//выделяем только что измененный триггер
                     ViewAllTriggerSettings(MasAllTrigger[CurrentIndex]);
                     DeleteTriggerBT.IsEnabled = true;
-                    AllTrigers.SelectionChanged += new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
+                    AllTriggers.SelectionChanged += new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
                 }
             }    
         }
@@ -846,7 +846,7 @@ namespace solvoVo
             NewTaskBT.IsEnabled = true;
         }
 
-        private void AllTrigers_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void AllTriggers_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
 
 
@@ -866,7 +866,7 @@ namespace solvoVo
                 {
                 }
 
-                mesWind = new MesWindow("", Global.AllPhrases["Add_New_Trigger_Settings_Text"].ToString(), 200, 150, CreateTrigers, DontSaveChangeOrNewTrigger);
+                mesWind = new MesWindow("", Global.AllPhrases["Add_New_Trigger_Settings_Text"].ToString(), 200, 150, CreateTriggers, DontSaveChangeOrNewTrigger);
                 mesWind.Left = this.Left + 50;
                 mesWind.Top = this.Top + 50;
                 mesWind.ShowDialog();     
@@ -879,13 +879,13 @@ namespace solvoVo
             //если что-то неправильно заполнено то остаемся на текущем пункте
             if (!ValidSettings())
             {
-                AllTrigers.SelectionChanged -= new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
-                AllTrigers.SelectedIndex = CurrentIndex;
-                AllTrigers.SelectionChanged += new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
+                AllTriggers.SelectionChanged -= new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
+                AllTriggers.SelectedIndex = CurrentIndex;
+                AllTriggers.SelectionChanged += new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
                 return;
             }
 
-            if (AllTrigers.SelectedIndex == -1)//при создании окна нет еще ни одного задания
+            if (AllTriggers.SelectedIndex == -1)//при создании окна нет еще ни одного задания
             {
                 return;
             }
@@ -893,26 +893,26 @@ namespace solvoVo
             //при первом запуске - previousIndex  и  currentIndex одинаковые
             if (PreviousIndex == -1)
             {
-                PreviousIndex = CurrentIndex = AllTrigers.SelectedIndex;
+                PreviousIndex = CurrentIndex = AllTriggers.SelectedIndex;
             }
             else
             {
                 PreviousIndex = CurrentIndex;
-                CurrentIndex = AllTrigers.SelectedIndex;
+                CurrentIndex = AllTriggers.SelectedIndex;
             }
 
-            AllTrigers.SelectionChanged -= new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
+            AllTriggers.SelectionChanged -= new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
             UpdateTrigger(PreviousIndex, CurrentIndex);
-            ViewAllTriggerSettings(MasAllTrigger[AllTrigers.SelectedIndex]);//отображение выбранного пункта задания
+            ViewAllTriggerSettings(MasAllTrigger[AllTriggers.SelectedIndex]);//отображение выбранного пункта задания
             DeleteTriggerBT.IsEnabled = true;
-            AllTrigers.SelectionChanged += new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
+            AllTriggers.SelectionChanged += new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
         }
 
         //сохраняем предыдущий триггер и заново заполняем список
         private void UpdateTrigger(int previousIndex,int currentIndex)
         {
-            CreateTrigers(previousIndex);//если выделен пункт 0 то если случайно надумали редактировать , никаких изменений же ни будет на пункте0
-            ShowAllTrigers(currentIndex);//делаем выделенным указанный пункт
+            CreateTriggers(previousIndex);//если выделен пункт 0 то если случайно надумали редактировать , никаких изменений же ни будет на пункте0
+            ShowAllTriggers(currentIndex);//делаем выделенным указанный пункт
         }
 
         //кнопка new нажата + кнопка new последовательно
@@ -935,35 +935,35 @@ namespace solvoVo
         //кнопку delete нажимаем + кнопку delete последовательно
         private void DeleteTriggerBT_Click(object sender, RoutedEventArgs e)
         {
-            AllTrigers.SelectionChanged -= new SelectionChangedEventHandler(AllTrigers_SelectionChanged);
-            DeleteCurrentTrigers(AllTrigers.SelectedIndex);
-            AllTrigers.SelectedIndex = 0;
-            if (AllTrigers.SelectedIndex != -1)
+            AllTriggers.SelectionChanged -= new SelectionChangedEventHandler(AllTriggers_SelectionChanged);
+            DeleteCurrentTriggers(AllTriggers.SelectedIndex);
+            AllTriggers.SelectedIndex = 0;
+            if (AllTriggers.SelectedIndex != -1)
             {
-                ViewAllTriggerSettings(MasAllTrigger[AllTrigers.SelectedIndex]);
+                ViewAllTriggerSettings(MasAllTrigger[AllTriggers.SelectedIndex]);
             }
             else
             {
                 SaveTriggerBT.IsEnabled = false;
             }
-            AllTrigers.SelectionChanged += new SelectionChangedEventHandler(AllTrigers_SelectionChanged); 
+            AllTriggers.SelectionChanged += new SelectionChangedEventHandler(AllTriggers_SelectionChanged); 
 
             CurrentIndex = PreviousIndex = 0; 
             
-            if (AllTrigers.Items.Count == 0)
+            if (AllTriggers.Items.Count == 0)
             {
                 DeleteTriggerBT.IsEnabled = false;
             }
         }  
 
         //принимаем номер удаляемого триггера
-        private void DeleteCurrentTrigers(int numb)
+        private void DeleteCurrentTriggers(int numb)
         {
             if (MasAllTrigger.Count != 0)
                 MasAllTrigger.Clear();
 
-            if (AllTrigers.Items.Count != 0)
-                AllTrigers.Items.Clear();
+            if (AllTriggers.Items.Count != 0)
+                AllTriggers.Items.Clear();
 
             using (TaskService ts = new TaskService())
             {
@@ -978,7 +978,7 @@ namespace solvoVo
                             string n = "";
                             foreach (Trigger tr in t.Definition.Triggers)
                             {
-                                AllTrigers.Items.Add(Descr(tr) + n);
+                                AllTriggers.Items.Add(Descr(tr) + n);
                                 MasAllTrigger.Add(tr);
                                 n += " ";
                             }
@@ -1161,15 +1161,15 @@ namespace solvoVo
             }           
         }
 
-        private void AllTrigers_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void AllTriggers_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key== Key.Up)
             {
-                AllTrigers.SelectedIndex = CurrentIndex - 1;
+                AllTriggers.SelectedIndex = CurrentIndex - 1;
             }
             else if (e.Key == Key.Down)
             {
-                AllTrigers.SelectedIndex = CurrentIndex + 1;
+                AllTriggers.SelectedIndex = CurrentIndex + 1;
                 DOWN = true;
             }
         }

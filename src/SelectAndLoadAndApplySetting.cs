@@ -5,18 +5,18 @@ using System.IO;
 namespace solvoVo
 {
     // Keeps every worker's settings, identity and auto-start flag, and Global.IsGetNewVers, in one file beside the program
-    public class SelectAndLoadAndAplySetting
+    public class SelectAndLoadAndApplySetting
     {
-        private static SelectAndLoadAndAplySetting instance;
+        private static SelectAndLoadAndApplySetting instance;
 
         public MainWindow FormXAML;
 
         private string PathSettings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.txt");
 
-        public static SelectAndLoadAndAplySetting GetInstance()
+        public static SelectAndLoadAndApplySetting GetInstance()
         {
             if (instance == null)
-                instance = new SelectAndLoadAndAplySetting();
+                instance = new SelectAndLoadAndApplySetting();
             return instance;
         }
 
@@ -28,19 +28,19 @@ namespace solvoVo
                 foreach (MinerSettings worker in workers)
                 {
                     lines.Add(worker.GetSettings());
-                    lines.Add(worker.GetIdentiti());
+                    lines.Add(worker.GetIdentity());
                     lines.Add(worker.AutoCheck.IsChecked == true ? "1" : "0");
                 }
                 File.WriteAllLines(PathSettings, lines);
             }
             catch (Exception)
             {
-                LogFile.Add("SelectAndLoadAndAplySetting.Save", 1);
+                LogFile.Add("SelectAndLoadAndApplySetting.Save", 1);
             }
         }
 
         // false when nothing was saved
-        public bool LoadAndAply(List<MinerSettings> workers)
+        public bool LoadAndApply(List<MinerSettings> workers)
         {
             try
             {
@@ -63,7 +63,7 @@ namespace solvoVo
             }
             catch (Exception)
             {
-                LogFile.Add("SelectAndLoadAndAplySetting.LoadAndAply", 1);
+                LogFile.Add("SelectAndLoadAndApplySetting.LoadAndApply", 1);
                 return false;
             }
         }
@@ -76,7 +76,7 @@ namespace solvoVo
             }
             catch (Exception)
             {
-                LogFile.Add("SelectAndLoadAndAplySetting.Forget", 1);
+                LogFile.Add("SelectAndLoadAndApplySetting.Forget", 1);
             }
         }
     }

@@ -3,7 +3,7 @@ using System.Web.Script.Serialization;
 
 namespace solvoVo
 {
-    class AvailbDetsti
+    class AvailableDestinations
     {
         public class Type
         {
