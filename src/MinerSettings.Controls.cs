@@ -30,7 +30,7 @@ namespace solvoVo
 
         public static List<PoolAdrWork> AllPoolList = new List<PoolAdrWork>();
 
-        private static int portStatic = (int)Global.PortForAPI_Cg;
+        private static int portStatic = Global.PortForAPI_Cg;
 
         public class PoolAdrWork
         {

@@ -90,7 +90,7 @@ namespace solvoVo
         {
             try
             {
-                ExeCB.SelectedItem = Global.AllMinerExe[2].Replace(".exe", "");
+                ExeCB.SelectedItem = Global.AllMinerExe[(int)MinerEXE.Ufa32].Replace(".exe", "");
             }
             catch (Exception)
             {
@@ -101,7 +101,7 @@ namespace solvoVo
         {
             try
             {
-                ExeCB.SelectedItem = Global.AllMinerExe[4].Replace(".exe", "");
+                ExeCB.SelectedItem = Global.AllMinerExe[(int)MinerEXE.Cgminer].Replace(".exe", "");
                 DeviceCB.SelectedIndex = 0;
                 DefaultSetCH_Cg.IsChecked = true;
             }
@@ -192,7 +192,7 @@ namespace solvoVo
             {
                 if (DeviceCB.SelectedIndex == -1) // the list is being refilled
                     return;
-                bool withSelectAll = CurMiner == Global.AllMinerExe[2] || CurMiner == Global.AllMinerExe[4];
+                bool withSelectAll = CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32] || CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer];
                 DeviceSelectItem = withSelectAll ? DeviceCB.SelectedIndex - 1 : DeviceCB.SelectedIndex;
                 PlatformNumb = 0;
                 DeviceNumb = DeviceSelectItem;

@@ -461,7 +461,7 @@ namespace solvoVo
                     if (CounProcc == 0)
                     {
                         AllCPU_CH.IsChecked = true;
-                        CounProcc = (int)(Math.Pow(2, (double)Global.ProcessorCount) - 1);
+                        CounProcc = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
                     }
                 }
                 MainThread = new System.Threading.Thread(() => StartMine());
@@ -613,7 +613,7 @@ namespace solvoVo
             StartStopBT_Click(this, null);
             UpdateGUI(delegate
             {
-                ExeCB.SelectedItem = Global.AllMinerExe[0].Replace(".exe", "");
+                ExeCB.SelectedItem = Global.AllMinerExe[(int)MinerEXE.Poclbm].Replace(".exe", "");
                 StartStopBT_Click(this, null);
             });
             return;

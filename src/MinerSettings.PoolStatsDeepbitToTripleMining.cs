@@ -897,8 +897,7 @@ namespace solvoVo
                                 var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
                                 if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                double outt = double.Parse(w_speed.Replace(removePoint, rgx));
-                                return outt;
+                                return double.Parse(w_speed.Replace(removePoint, rgx));
                             }
                             catch { return 0; }
                         }

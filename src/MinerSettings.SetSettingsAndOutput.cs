@@ -20,7 +20,7 @@ namespace solvoVo
         {
             string[] AllDev;
             //Пытаемся прочитать настройки версии 0.5.1.0
-            if (length == (8 + (int)Global.CountParam))
+            if (length == (8 + Global.CountParam))
             {
                 AllDev = param[i++].Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
                 for (int j = 0; j < AllDev.Length; j++)
@@ -190,11 +190,11 @@ namespace solvoVo
             try
             {
                //PhoenixMiner+
-               if (CurMiner == Global.AllMinerExe[1])
+               if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Phoenix])
                {
                    outLine = GetFormatStringPhoenix(outLine);
                }
-               else if (CurMiner == Global.AllMinerExe[2])
+               else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32])
                {
                    outLine = GetFormatStringDiablo(outLine);
                } 
@@ -211,15 +211,15 @@ namespace solvoVo
                 //хешрейт miner00
                 else
                 {
-                    if (CurMiner == Global.AllMinerExe[0])
+                    if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Poclbm])
                     {
                         ShowInfoFromPoclbm(outLine);
                     }
-                    else if (CurMiner == Global.AllMinerExe[1])
+                    else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Phoenix])
                     {
                         ShowInfoFromPhoenix(outLine);
                     }
-                    else if (CurMiner == Global.AllMinerExe[2])
+                    else if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32])
                     {
                         ShowInfoFromDiablo(outLine);
                     }
@@ -514,7 +514,7 @@ namespace solvoVo
                 {
                     AcceptTotal += (accep - AcceptCur);
                     AcceptCur = accep;
-                    if ((CurMiner == Global.AllMinerExe[0] || CurMiner == Global.AllMinerExe[4]))
+                    if ((CurMiner == Global.AllMinerExe[(int)MinerEXE.Poclbm] || CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer]))
                     {
                         tempFor = "Accepted: " + accep + " at " + System.DateTime.Now.ToString();
                         AddInCombobox(tempFor);
@@ -525,7 +525,7 @@ namespace solvoVo
                 {
                     RejTotal += (rejct - RejCur);
                     RejCur = rejct;
-                    if ((CurMiner == Global.AllMinerExe[0] || CurMiner == Global.AllMinerExe[4]))
+                    if ((CurMiner == Global.AllMinerExe[(int)MinerEXE.Poclbm] || CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer]))
                     {
                         tempFor = "Rejected: " + rejct + " at " + System.DateTime.Now.ToString();
                         AddInCombobox(tempFor);

@@ -291,7 +291,7 @@ namespace solvoVo
                     DeviceCB.Items.Clear();
                 }
                 string Tab = "";
-                if ((CurMiner == Global.AllMinerExe[2]) || (CurMiner == Global.AllMinerExe[4]))
+                if ((CurMiner == Global.AllMinerExe[(int)MinerEXE.Ufa32]) || (CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer]))
                 {
                     DeviceCB.Items.Add(Global.AllPhrases["Select_All_MinerUC_Text"].ToString());
                 }

@@ -29,8 +29,7 @@ namespace solvoVo
 
         public static RootObject GetAnswer(string strAnswer)
         {
-            RootObject answer = Utility.Deserialize<RootObject>(strAnswer, 0);
-            return answer;
+            return Utility.Deserialize<RootObject>(strAnswer, 0);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace solvoVo
 
         public static RootObject GetAnswer(string strAnswer)
         {
-            RootObject answer = Utility.Deserialize<RootObject>(strAnswer);
-            return answer;
+            return Utility.Deserialize<RootObject>(strAnswer);
         }
     }
 }

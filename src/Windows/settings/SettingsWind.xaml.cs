@@ -346,8 +346,7 @@ namespace solvoVo
             int minutStart = int.Parse(TimeS.Substring(14, 2));
             int secStart = int.Parse(TimeS.Substring(17, 2));
 
-            DateTime dt = new DateTime(yearStart, monthStart, dayStart, hourStart, minutStart, secStart);
-            return dt;
+            return new DateTime(yearStart, monthStart, dayStart, hourStart, minutStart, secStart);
         }
 
         private TimeSpan TimeSpanStopStartDay(Dameer startDate, Dameer startTime, Dameer stopDate, Dameer stopTime)
@@ -381,8 +380,7 @@ namespace solvoVo
 
         private bool IsShutDownStartDayValid()
         { 
-            bool ok = false;
-            return ok;
+            return false;
         }
 
         private void MessageShow(string message)
