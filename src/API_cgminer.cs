@@ -70,7 +70,7 @@ namespace solvoVo
         }
 
         // прерывает работу всех потоков
-        public void CrashAll()
+        public void StopAll()
         {
             try
             {

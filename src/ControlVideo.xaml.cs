@@ -268,7 +268,7 @@ namespace solvoVo
             }
             catch (Exception) { LogFile.Add("SetMemory", 1); }
         }
-        private void SetTemperature(int indexAdapt, int indAllVid)//Set the temperature we need to safety cheking of GPU, when we overclock GPU
+        private void SetTemperature(int indexAdapt, int indAllVid)//Set the temperature we need to safety checking of GPU, when we overclock GPU
         {
             ADLTemperature temperature = new ADLTemperature();
             if (ADL.ADL_Overdrive5_Temperature_Get != null) 
@@ -304,7 +304,7 @@ namespace solvoVo
                 ADL.ADL_Overdrive5_PowerControl_Get(indexAdapt, ref AllVideos[indAllVid].CurrentPower, ref AllVideos[indAllVid].DefaultPower);
             }
         }
-        private int SetFanSpeedInfo(int indexAdapt, int indAllVid)//The function set flags and diaposone of the speed fan
+        private int SetFanSpeedInfo(int indexAdapt, int indAllVid)//The function set flags and range of the speed fan
         {
             ADLFanSpeedInfo FanSpeedInfo = new ADLFanSpeedInfo();
             if (ADL.ADL_Overdrive5_FanSpeedInfo_Get != null)
@@ -379,7 +379,7 @@ namespace solvoVo
             if (ADL.ADL_Overdrive5_ODParameters_Get != null)
             {
                 ADL.ADL_Overdrive5_ODParameters_Get(indexAdapt, ref overdriveCaption);
-                AllVideos[indAllVid].iNumberOfPerformanceLevels = overdriveCaption.iNumberOfPerformanceLevels;// For downloading default VDDC,IDA, MemoryCkoc
+                AllVideos[indAllVid].iNumberOfPerformanceLevels = overdriveCaption.iNumberOfPerformanceLevels;// For downloading default VDDC,IDA, MemoryClock
                 //This values change by increase of 100.
                 AllVideos[indAllVid].MinCore = overdriveCaption.sEngineClock.iMin / 100;// (in Mhz) per 100
                 AllVideos[indAllVid].MaxCore = overdriveCaption.sEngineClock.iMax / 100;// (in Mhz) per 100
@@ -433,7 +433,7 @@ namespace solvoVo
                     {
                         SetPrevData(VideoIndexGl);//We save prev status for compare
                         SetMainCharact(VideoIndexGl);//Collect all actual data
-                        MainVideoDinam(VideoIndexGl);//Initialize dynamic param of video by index
+                        MainVideoDynamic(VideoIndexGl);//Initialize dynamic param of video by index
                         ComparePrevAndNext(VideoIndexGl);//Compare prev and next step for setting slider
                     }
                 });
@@ -500,12 +500,12 @@ namespace solvoVo
         {
             lock (forlock)
             {
-                MainVideoDinam(index);
-                MainVideoStat(index);
+                MainVideoDynamic(index);
+                MainVideoStatic(index);
                 OverclockInfo(index);
             }
         }
-        private void MainVideoDinam(int numb)
+        private void MainVideoDynamic(int numb)
         {
             GPULoadTB.Text = AllVideos[numb].GPULoad.ToString();
             TempCelTB.Text = AllVideos[numb].GPUTemp.ToString("0.0").Replace(",", ".");
@@ -522,7 +522,7 @@ namespace solvoVo
             }
             FanTB.Text = endStr;
         }
-        private void MainVideoStat(int numb)
+        private void MainVideoStatic(int numb)
         {
             MemTB.Text = AllVideos[numb].MemorySize.ToString();
             BIOSTB.Text = AllVideos[numb].BIOS;

@@ -723,7 +723,7 @@ namespace solvoVo
                 }
                 #endregion
 
-                #region 2) сохранение выбранных CGmimerSettings
+                #region 2) сохранение выбранных CgminerSettings
                 settingString.Append(SaveCGminerSettings());
                 #endregion
 

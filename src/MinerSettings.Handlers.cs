@@ -24,7 +24,7 @@ namespace solvoVo
     /// </summary>
     public partial class MinerSettings : UserControl
     {
-        #region Bolance Update
+        #region Balance Update
 
         private void apikey_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -81,7 +81,7 @@ namespace solvoVo
         }
         #endregion
 
-        #region Sets Metho
+        #region Sets Methods
       
         /// <summary>
         /// Set architect 2
@@ -565,7 +565,7 @@ namespace solvoVo
             ExtraFlags_Cg_Gl = ExtraFlags_Cg.Text;
         }
         #endregion
-        #region DEfault Or Not
+        #region Default Or Not
 
         private void DefaultSetCH_Cg_Checked(object sender, RoutedEventArgs e)
         {

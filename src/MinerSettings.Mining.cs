@@ -177,7 +177,7 @@ namespace solvoVo
                 }
 
                 if (API_Cgminer_obj != null)
-                    API_Cgminer_obj.CrashAll();
+                    API_Cgminer_obj.StopAll();
                 ChangeButtonContentAfterStop(buttonStartStop);
                 StopMine();
                 WorkWithCounterMin(true);
@@ -559,7 +559,7 @@ namespace solvoVo
                 if (CurMiner == Global.AllMinerExe[(int)MinerEXE.Cgminer])
                 {
                     if (API_Cgminer_obj != null)
-                        API_Cgminer_obj.CrashAll();
+                        API_Cgminer_obj.StopAll();
                     API_Cgminer_obj = new API_cgminer(new Global.ForShowCgminerData(ShowInfoFromCgminer), 
                         new Global.ForZeroCounterToRestart(WorkWithCounterMin), new Global.ForShowFPGACount(ShowFPGACount),
                         new Global.StartStopBT_ClickDeleg(StopCgminerStartPoclbm));

@@ -41,11 +41,11 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double speedH = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(hash_rate, @"\s\S*", "").Replace(removePoint, rgx), out speedH);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(hash_rate, @"\s\S*", "").Replace(removePoint, separator), out speedH);
                             if (speedH > 0) { return true; } else { return false; }
                         }
                     }
@@ -139,10 +139,10 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                            return double.Parse(hashrate_raw.Replace(removePoint, rgx)).ToString("0.0") + " MH/s";
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                            return double.Parse(hashrate_raw.Replace(removePoint, separator)).ToString("0.0") + " MH/s";
                         }
                     }
                     public string estimated_payout_stat
@@ -177,11 +177,11 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double value = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(completed_payout, @"\s\S*", "").Replace(removePoint, rgx), out value);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(completed_payout, @"\s\S*", "").Replace(removePoint, separator), out value);
                             return value;
                         }
                     }
@@ -203,10 +203,10 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                            return double.Parse(current_speed.Replace(removePoint, rgx));
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                            return double.Parse(current_speed.Replace(removePoint, separator));
                         }
                     }
                     public String current_speed_stat { get { return current_speed + " MH/s"; } }
@@ -245,10 +245,10 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                            return (double.Parse(hashrate_raw.Replace(removePoint, rgx)) / 1000).ToString("0.0") + " GH/s";
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                            return (double.Parse(hashrate_raw.Replace(removePoint, separator)) / 1000).ToString("0.0") + " GH/s";
                         }
                     }
                     public String round_efficiency_stat
@@ -395,11 +395,11 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double value = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(confirmed_reward, @"\s\S*", "").Replace(removePoint, rgx), out value);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(confirmed_reward, @"\s\S*", "").Replace(removePoint, separator), out value);
                             return value;
                         }
                     }
@@ -506,11 +506,11 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double value = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(balance, @"\s\S*", "").Replace(removePoint, rgx), out value);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(balance, @"\s\S*", "").Replace(removePoint, separator), out value);
                             return value;
                         }
                     }
@@ -688,11 +688,11 @@ namespace solvoVo
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double value = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(confirmed_rewards, @"\s\S*", "").Replace(removePoint, rgx), out value);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(confirmed_rewards, @"\s\S*", "").Replace(removePoint, separator), out value);
                             return value;
                         }
                     }
@@ -730,10 +730,10 @@ namespace solvoVo
                         {
                             try
                             {
-                                var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
-                                if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                double outt = double.Parse(total_pps_work.Replace(removePoint, rgx));
+                                if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                                double outt = double.Parse(total_pps_work.Replace(removePoint, separator));
                                 return outt.ToString("0.00000000") + " BTC";
                             }
                             catch (Exception) { }
@@ -746,10 +746,10 @@ namespace solvoVo
                         {
                             try
                             {
-                                var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
-                                if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                double outt = double.Parse(total_paid_pps_work.Replace(removePoint, rgx));
+                                if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                                double outt = double.Parse(total_paid_pps_work.Replace(removePoint, separator));
                                 return outt.ToString("0.00000000") + " BTC";
                             }
                             catch (Exception) { }
@@ -763,10 +763,10 @@ namespace solvoVo
                         {
                             try
                             {
-                                var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
-                                if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                double outt = double.Parse(share_price.Replace(removePoint, rgx));
+                                if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                                double outt = double.Parse(share_price.Replace(removePoint, separator));
                                 return outt.ToString("0.00000000") + " BTC";
                             }
                             catch (Exception) { }
@@ -779,10 +779,10 @@ namespace solvoVo
                         {
                             try
                             {
-                                var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
-                                if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                double ps = double.Parse(pool_speed.Replace(removePoint, rgx));
+                                if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                                double ps = double.Parse(pool_speed.Replace(removePoint, separator));
                                 return Math.Round(ps / 1000, 0) + " GH/s";
                             }
                             catch (Exception) { }
@@ -818,20 +818,20 @@ namespace solvoVo
                     public String user_balance_stat {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                            return double.Parse(user_balance.Replace(removePoint, rgx)).ToString("0.00000000") + " BTC";
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                            return double.Parse(user_balance.Replace(removePoint, separator)).ToString("0.00000000") + " BTC";
                         } }
                     public double user_balance_double
                     {
                         get
                         {
-                            var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                            var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             string removePoint = "";
-                            if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
+                            if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
                             double value = 0;
-                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(user_balance, @"\s\S*", "").Replace(removePoint, rgx), out value);
+                            double.TryParse(System.Text.RegularExpressions.Regex.Replace(user_balance, @"\s\S*", "").Replace(removePoint, separator), out value);
                             return value;
                         } }
                     public string user_speed_stat { get { return user_speed + " MH/s"; } }
@@ -894,10 +894,10 @@ namespace solvoVo
                         {
                             try
                             {
-                                var rgx = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                                 string removePoint = "";
-                                if (rgx == ",") { removePoint = "."; } else { removePoint = ","; }
-                                return double.Parse(w_speed.Replace(removePoint, rgx));
+                                if (separator == ",") { removePoint = "."; } else { removePoint = ","; }
+                                return double.Parse(w_speed.Replace(removePoint, separator));
                             }
                             catch { return 0; }
                         }

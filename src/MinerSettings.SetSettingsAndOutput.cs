@@ -179,7 +179,7 @@ namespace solvoVo
             }
         }
 
-        # region Show Output Commant for Miner
+        # region Show Output Command for Miner
 
         private void ShowOutData(string st)
         {

@@ -58,7 +58,7 @@ namespace solvoVo.Tests
             }
             finally
             {
-                api.CrashAll();
+                api.StopAll();
                 cgminer.Stop();
             }
         }
@@ -82,7 +82,7 @@ namespace solvoVo.Tests
             }
             finally
             {
-                api.CrashAll();
+                api.StopAll();
                 cgminer.Stop();
             }
         }
@@ -101,7 +101,7 @@ namespace solvoVo.Tests
             }
             finally
             {
-                api.CrashAll();
+                api.StopAll();
                 Global.OnlyNvidiaAndNosSettings = false;
             }
         }

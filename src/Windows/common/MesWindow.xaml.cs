@@ -105,15 +105,15 @@ namespace solvoVo
             TB.Foreground = System.Windows.Media.Brushes.LightYellow;
             for (int i = 0; i < MesAndLinks.Count; i++)
             {
-                TextBlock MesBlo = new TextBlock();
-                MesBlo.TextWrapping = TextWrapping.Wrap;
-                MesBlo.Text = MesAndLinks[i].Mes;
-                MesBlo.Foreground = System.Windows.Media.Brushes.LightYellow;
+                TextBlock MesBlock = new TextBlock();
+                MesBlock.TextWrapping = TextWrapping.Wrap;
+                MesBlock.Text = MesAndLinks[i].Mes;
+                MesBlock.Foreground = System.Windows.Media.Brushes.LightYellow;
                 if (i != 0)
                 {
-                    MesBlo.Margin = new Thickness(0, 20, 0, 0);
+                    MesBlock.Margin = new Thickness(0, 20, 0, 0);
                 }
-                SP.Children.Add(MesBlo);
+                SP.Children.Add(MesBlock);
 
                 if (MesAndLinks[i].Link != "")
                 {
