@@ -571,7 +571,7 @@ namespace solvoVo
         {
             TempCgGrid.Visibility = AdvCgminer.Visibility = EngineBlock_Cg.Visibility = Visibility.Hidden;
             DEFAULTSettings_Cg = true;
-            VremIntens = Intensity_Cg_Gl;
+            SavedIntens = Intensity_Cg_Gl;
             Intensity_Cg_Gl = -11;
         }
 
@@ -581,7 +581,7 @@ namespace solvoVo
             DEFAULTSettings_Cg = false;
             if (Intensity_Cg_Gl == -11)
             {
-                Intensity_Cg_Gl = VremIntens;
+                Intensity_Cg_Gl = SavedIntens;
             }
         }
 

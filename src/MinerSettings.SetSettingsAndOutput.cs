@@ -460,12 +460,12 @@ namespace solvoVo
                 string[] hashAndTemper = AllParam[1].Split(new char[] { ' ' });
                 UpdateGUI(() =>
                     {
-                        double temp = 0;
+                        double hashRate = 0;
                         string shareRejAll = string.Format(ForShowShares, AcceptTotal, RejTotal);
                         try
                         {
                             HashMHTB.Text = hashAndTemper[0] + " MH/s";
-                            temp = Double.Parse(hashAndTemper[0].Replace(oldSepDouble, newSepDouble));
+                            hashRate = Double.Parse(hashAndTemper[0].Replace(oldSepDouble, newSepDouble));
                         }
                         catch (Exception)
                         {
@@ -495,7 +495,7 @@ namespace solvoVo
                             {
                             }
                         }
-                        UpdateInSummary(temp, shareRejAll, false);
+                        UpdateInSummary(hashRate, shareRejAll, false);
                     });
             }
             catch (Exception)

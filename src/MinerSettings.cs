@@ -140,7 +140,7 @@ namespace solvoVo
         private string Engine_Cg_Gl = "";
         private int RefreshTime_Cg_Gl = -1;
         private string ExtraFlags_Cg_Gl = "";
-        private int VremIntens = -11;
+        private int SavedIntens = -11;
         private string[] AllEmails = new string[] { "gmail.com", "mail.ru" };
         private string[] Servers = new string[] { "smtp.gmail.com", "smtp.mail.ru" };
         private string[] Ports = new string[] { "587", "587" };
