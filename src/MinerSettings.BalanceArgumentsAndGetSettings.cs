@@ -945,13 +945,13 @@ namespace solvoVo
                     bool lockWasTaken = false;
                     try
                     {
-                        System.Threading.Monitor.Enter(ForLockCounProcc, ref lockWasTaken);
+                        System.Threading.Monitor.Enter(ForLockAffinityMask, ref lockWasTaken);
 
-                        settingString.Append((CounProcc != 0 ? CounProcc : CountOFCPU()) + sepGl);
+                        settingString.Append((AffinityMask != 0 ? AffinityMask : GetAffinityMask()) + sepGl);
                     }
                     finally
                     {
-                        if (lockWasTaken) System.Threading.Monitor.Exit(ForLockCounProcc);
+                        if (lockWasTaken) System.Threading.Monitor.Exit(ForLockAffinityMask);
                     }
 
                 }

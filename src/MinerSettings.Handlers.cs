@@ -698,7 +698,7 @@ namespace solvoVo
             CheckCPU(false);
         }
         #region Add watch
-        private int CountOFCPU()
+        private int GetAffinityMask()
         {
 
             int Count = 0;
@@ -762,7 +762,7 @@ namespace solvoVo
 
         private void SetProcessCheck()
         {
-            int counTemp = CounProcc;
+            int counTemp = AffinityMask;
             if (counTemp == Math.Pow(2, Global.ProcessorCount) - 1)
             {
                 AllCPU_CH.IsChecked = true;
@@ -822,22 +822,22 @@ namespace solvoVo
 
         private void CH_1_Checked(object sender, RoutedEventArgs e)
         {
-            int CountProce = -1;
-            lock (ForLockCounProcc)
+            int affinityMask = -1;
+            lock (ForLockAffinityMask)
             {
-                CounProcc = this.CountOFCPU();
+                AffinityMask = this.GetAffinityMask();
 
-                if (CounProcc == 0)
+                if (AffinityMask == 0)
                 {
                     if (MainProc != null && !MainProc.HasExited)
                     {
                         AllCPU_CH.IsChecked = true;
-                        CounProcc = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
+                        AffinityMask = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
                     }
 
                 }
 
-                if (CounProcc == Math.Pow(2, Global.ProcessorCount) - 1)
+                if (AffinityMask == Math.Pow(2, Global.ProcessorCount) - 1)
                 {
                     AllCPU_CH.Checked -= new RoutedEventHandler(AllCPU_CH_Checked);
                     AllCPU_CH.IsChecked = true;
@@ -852,11 +852,11 @@ namespace solvoVo
                         AllCPU_CH.Unchecked += new RoutedEventHandler(AllCPU_CH_Unchecked);
                     }
                 }
-                CountProce = CounProcc;
+                affinityMask = AffinityMask;
             }
             if (MainProc != null && !MainProc.HasExited)
             {
-                MainProc.ProcessorAffinity = (IntPtr)CountProce;
+                MainProc.ProcessorAffinity = (IntPtr)affinityMask;
             }
         }
         #endregion

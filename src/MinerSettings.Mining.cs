@@ -455,13 +455,13 @@ namespace solvoVo
             try
             {
                 ShowOutData(ReadySt);
-                lock (ForLockCounProcc)
+                lock (ForLockAffinityMask)
                 {
-                    CounProcc = CountOFCPU();
-                    if (CounProcc == 0)
+                    AffinityMask = GetAffinityMask();
+                    if (AffinityMask == 0)
                     {
                         AllCPU_CH.IsChecked = true;
-                        CounProcc = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
+                        AffinityMask = (int)(Math.Pow(2, Global.ProcessorCount) - 1);
                     }
                 }
                 MainThread = new System.Threading.Thread(() => StartMine());
@@ -551,8 +551,8 @@ namespace solvoVo
                 };
                 MainProc.Start();
 
-                lock (ForLockCounProcc)
-                    MainProc.ProcessorAffinity = (IntPtr)CounProcc;
+                lock (ForLockAffinityMask)
+                    MainProc.ProcessorAffinity = (IntPtr)AffinityMask;
 
                 string acceptWithReject = string.Format(ForShowShares, AcceptTotal, RejTotal);
                 UpdateInSummary(0.0, acceptWithReject, true, (int)ColorUpdateSummary.Applay, (int)ColorUpdateSummary.Start);

@@ -123,7 +123,7 @@ namespace solvoVo
                         AllDevCgminer.Add(Int32.Parse(AllDev[k]));
                     }
                     i++;
-                    CounProcc = Int32.Parse(paramm[i++]);
+                    AffinityMask = Int32.Parse(paramm[i++]);
                     SetProcessCheck();
                     EnableCPUCB.IsChecked = (Int32.Parse(paramm[i++]) == 1) ? true : false; 
                     int countThread = Int32.Parse(paramm[i++]);

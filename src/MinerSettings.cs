@@ -81,7 +81,7 @@ namespace solvoVo
         private bool mailSent;
         private Thread MainThread;
         private Process MainProc;
-        private int CounProcc;
+        private int AffinityMask;
         private System.Threading.Timer updateTimer;
         private int CounterMinDoRestart;
         private API_cgminer API_Cgminer_obj;
@@ -111,7 +111,7 @@ namespace solvoVo
         private ulong HardErrorTotal;
 
         private CircleList ListAllCommand = new CircleList(HowManyLinesInComLineCB);
-        private object ForLockCounProcc = new object();
+        private object ForLockAffinityMask = new object();
         private TimeSpan timerUpdateRate = TimeSpan.FromMinutes(1);
         private object forLock = new object();
         private int AmountMinAfterRestart = 5;
