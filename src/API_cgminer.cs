@@ -137,9 +137,12 @@ namespace solvoVo
                                 if (CommandCgminer == CommandCgminerEnum.summary)
                                 {
                                     byte[] buf = new byte[20000];
-                                    sock.Receive(buf);
+                                    int count, received = 0;
+                                    // cgminer closes the connection after the whole reply, which may come in several parts
+                                    while ((count = sock.Receive(buf, received, buf.Length - received, SocketFlags.None)) > 0)
+                                        received += count;
 
-                                    line = new UTF8Encoding().GetString(buf);
+                                    line = new UTF8Encoding().GetString(buf, 0, received);
                                 }
 
                                 if (CommandCgminer == CommandCgminerEnum.summary)
@@ -182,6 +185,7 @@ namespace solvoVo
         // посылаем команду серверу
         private void SendToSocket(string command)
         {
+            closeAll(); // the previous command's socket
             sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             Thread.Sleep(1000);
             sock.Connect(new IPEndPoint(IPAddress.Parse("127.0.0.1"), Port));

@@ -108,7 +108,7 @@ namespace solvoVo
         {
             try
             {
-                updateTimerNewsVers.Dispose();
+                if (updateTimerNewsVers != null) { updateTimerNewsVers.Dispose(); }
                 if (ADL.ADL_Main_Control_Destroy != null) { ADL.ADL_Main_Control_Destroy(); }
             }
             catch (Exception) { LogFile.Add("Destroy", 1); }
@@ -175,57 +175,64 @@ namespace solvoVo
                             IntPtr Buffer = IntPtr.Zero;
                             int size = Marshal.SizeOf(adapterBuffer);
                             Buffer = Marshal.AllocCoTaskMem(size);
-                            Marshal.StructureToPtr(adapterBuffer, Buffer, false);
-                            if (ADL.ADL_Adapter_AdapterInfo_Get != null)
+                            try
                             {
-                                Called_OK = ADL.ADL_Adapter_AdapterInfo_Get(Buffer, size);// Store the adapter information buffer
-                                if (Called_OK == ADL.ADL_OK)
+                                Marshal.StructureToPtr(adapterBuffer, Buffer, false);
+                                if (ADL.ADL_Adapter_AdapterInfo_Get != null)
                                 {
-                                    adapterBuffer = (ADLAdapterInfoArray)Marshal.PtrToStructure(Buffer, adapterBuffer.GetType());
-                                    int active = 0;
-                                    foreach (CharacVideos charac in AllVideos) { charac.ClearAll(); }
-                                    List<string> names = new List<string>();
-                                    List<string> pathDriver = new List<string>();
-                                    for (int i = 0; i < adapterCount; i++)//Collect all adapter information
+                                    Called_OK = ADL.ADL_Adapter_AdapterInfo_Get(Buffer, size);// Store the adapter information buffer
+                                    if (Called_OK == ADL.ADL_OK)
                                     {
-                                        names.Add(adapterBuffer.ADLAdapterInfo[i].AdapterName);
-                                        pathDriver.Add(adapterBuffer.ADLAdapterInfo[i].DriverPathExt);
-                                    }
-                                    CompareGlobalVideoAndAdapter(names, pathDriver, Global.NamesVideo);//Compare the list of adapter loaded into the system with the globalvideos list
-                                    int k = -1;//Indicates length
-                                    for (int i = 0; i < NumberName.Count; i++)
-                                    {
-                                        if (ADL.ADL_Adapter_Active_Get != null) { Called_OK = ADL.ADL_Adapter_Active_Get(NumberName[i].Index, ref active); };//Get the state of the adapter
-                                        if (Called_OK == ADL.ADL_OK)// We collect only the first video in our information file
+                                        adapterBuffer = (ADLAdapterInfoArray)Marshal.PtrToStructure(Buffer, adapterBuffer.GetType());
+                                        int active = 0;
+                                        foreach (CharacVideos charac in AllVideos) { charac.ClearAll(); }
+                                        List<string> names = new List<string>();
+                                        List<string> pathDriver = new List<string>();
+                                        for (int i = 0; i < adapterCount; i++)//Collect all adapter information
                                         {
-                                            if (!IsATIorAMD(NumberName[i].Name)) { continue; }
-                                            k++;
-                                            AllVideos.Add(new CharacVideos());
-                                            AllVideos[k].IndexAdapter = NumberName[i].Index;
-                                            AllVideos[k].Name = NumberName[i].Name;
-                                            AllVideos[k].Archit = NumberName[i].Archit;
-                                            AllVideos[k].VersionOpenCl = NumberName[i].VersionOpenCl;
-                                            AllVideos[k].VersDriver = NumberName[i].VersDriver;
+                                            names.Add(adapterBuffer.ADLAdapterInfo[i].AdapterName);
+                                            pathDriver.Add(adapterBuffer.ADLAdapterInfo[i].DriverPathExt);
                                         }
-                                        SetMemory(NumberName[i].Index, k);
-                                        SetTemperature(NumberName[i].Index, k);
-                                        if (SupportPower(NumberName[i].Index, k) == 1)
+                                        CompareGlobalVideoAndAdapter(names, pathDriver, Global.NamesVideo);//Compare the list of adapter loaded into the system with the globalvideos list
+                                        int k = -1;//Indicates length
+                                        for (int i = 0; i < NumberName.Count; i++)
                                         {
-                                            SetPowerControlInfo(NumberName[i].Index, k);
-                                            SetPowerDefCur(NumberName[i].Index, k);
+                                            if (ADL.ADL_Adapter_Active_Get != null) { Called_OK = ADL.ADL_Adapter_Active_Get(NumberName[i].Index, ref active); };//Get the state of the adapter
+                                            if (Called_OK == ADL.ADL_OK)// We collect only the first video in our information file
+                                            {
+                                                if (!IsATIorAMD(NumberName[i].Name)) { continue; }
+                                                k++;
+                                                AllVideos.Add(new CharacVideos());
+                                                AllVideos[k].IndexAdapter = NumberName[i].Index;
+                                                AllVideos[k].Name = NumberName[i].Name;
+                                                AllVideos[k].Archit = NumberName[i].Archit;
+                                                AllVideos[k].VersionOpenCl = NumberName[i].VersionOpenCl;
+                                                AllVideos[k].VersDriver = NumberName[i].VersDriver;
+                                            }
+                                            else { continue; }// an adapter whose state can't be read gets no entry
+                                            SetMemory(NumberName[i].Index, k);
+                                            SetTemperature(NumberName[i].Index, k);
+                                            if (SupportPower(NumberName[i].Index, k) == 1)
+                                            {
+                                                SetPowerControlInfo(NumberName[i].Index, k);
+                                                SetPowerDefCur(NumberName[i].Index, k);
+                                            }
+                                            int FanSpeedFlag = SetFanSpeedInfo(NumberName[i].Index, k);
+                                            SetFanSpeedCurrent(NumberName[i].Index, k, FanSpeedFlag);
+                                            SetCurrentActivity(NumberName[i].Index, k);
+                                            int ng = SetRanges(NumberName[i].Index, k);
+                                            SetBIOS(NumberName[i].Index, k);
+                                            SetDefaultActiv(NumberName[i].Index, k, ng); 
                                         }
-                                        int FanSpeedFlag = SetFanSpeedInfo(NumberName[i].Index, k);
-                                        SetFanSpeedCurrent(NumberName[i].Index, k, FanSpeedFlag);
-                                        SetCurrentActivity(NumberName[i].Index, k);
-                                        int ng = SetRanges(NumberName[i].Index, k);
-                                        SetBIOS(NumberName[i].Index, k);
-                                        SetDefaultActiv(NumberName[i].Index, k, ng); 
                                     }
                                 }
                             }
-                            if (IntPtr.Zero != Buffer)
+                            finally
                             {
-                                Marshal.FreeCoTaskMem(Buffer);
+                                if (IntPtr.Zero != Buffer)
+                                {
+                                    Marshal.FreeCoTaskMem(Buffer);
+                                }
                             }
                         }
                     }
@@ -274,7 +281,7 @@ namespace solvoVo
             if (ADL.ADL_Overdrive5_Temperature_Get != null) 
             {
                 ADL.ADL_Overdrive5_Temperature_Get(indexAdapt, 0, ref temperature);
-                AllVideos[indAllVid].GPUTemp = temperature.iTemperature / 1000;
+                AllVideos[indAllVid].GPUTemp = temperature.iTemperature / 1000d;
             }
         }
         private int SupportPower(int indexAdapt, int indAllVid)//Set the power we need to change m_power
@@ -341,7 +348,7 @@ namespace solvoVo
             else if ((FanSpeedFlag & ADLDefines.ADL_DL_FANCTRL_SUPPORTS_RPM_READ) == ADLDefines.ADL_DL_FANCTRL_SUPPORTS_RPM_READ)
             {
                 ADL_FanSpeedValue.iSpeedType =ADLDefines.ADL_DL_FANCTRL_SPEED_TYPE_RPM;
-                AllVideos[indAllVid].CurrentFan = FanSpeedGetFunc(ADL_FanSpeedValue, indexAdapt, indAllVid);
+                AllVideos[indAllVid].CurrentFan = AllVideos[indAllVid].FanSpeedRpm = FanSpeedGetFunc(ADL_FanSpeedValue, indexAdapt, indAllVid);
             }
         }
         private int FanSpeedGetFunc(ADLFanSpeedValue ADL_FanSpeedValue, int indexAdapt, int indAllVid)
@@ -427,6 +434,7 @@ namespace solvoVo
         {
             try
             {
+                if (VideoIndexGl == -1) { return; }// no AMD card is selected
                 UpdateGUI(() =>
                 {
                     lock (forlock)
@@ -696,15 +704,15 @@ namespace solvoVo
                 {
                     if (CoreMemVDDCArray.Length == 0)
                     {
-                        AllVideos[videoIndex].CurrentCore = ChangeOverclock.Array[numberLevel - 1].iEngineClock = freqCore;
-                        AllVideos[videoIndex].CurrentMemory = ChangeOverclock.Array[numberLevel - 1].iMemoryClock = freqMem;
-                        AllVideos[videoIndex].CurrentVDDC = ChangeOverclock.Array[numberLevel - 1].iVddc = volt;
+                        AllVideos[videoIndex].CurrentCore = (ChangeOverclock.Array[numberLevel - 1].iEngineClock = freqCore) / 100;
+                        AllVideos[videoIndex].CurrentMemory = (ChangeOverclock.Array[numberLevel - 1].iMemoryClock = freqMem) / 100;
+                        AllVideos[videoIndex].CurrentVDDC = (ChangeOverclock.Array[numberLevel - 1].iVddc = volt) / 1000d;
                     }
                     else if (CoreMemVDDCArray.Length == 3)
                     {
-                        AllVideos[videoIndex].CurrentCore = ChangeOverclock.Array[numberLevel - 1].iEngineClock = CoreMemVDDCArray[0];
-                        AllVideos[videoIndex].CurrentMemory = ChangeOverclock.Array[numberLevel - 1].iMemoryClock = CoreMemVDDCArray[1];
-                        AllVideos[videoIndex].CurrentVDDC = ChangeOverclock.Array[numberLevel - 1].iVddc = CoreMemVDDCArray[2];
+                        AllVideos[videoIndex].CurrentCore = (ChangeOverclock.Array[numberLevel - 1].iEngineClock = CoreMemVDDCArray[0]) / 100;
+                        AllVideos[videoIndex].CurrentMemory = (ChangeOverclock.Array[numberLevel - 1].iMemoryClock = CoreMemVDDCArray[1]) / 100;
+                        AllVideos[videoIndex].CurrentVDDC = (ChangeOverclock.Array[numberLevel - 1].iVddc = CoreMemVDDCArray[2]) / 1000d;
                     }
                     isSetByHand = true;
                 }

@@ -384,7 +384,7 @@ namespace solvoVo
                 #region arg 1 pool
                 if (UserPrL != "" && PasswPrL != "" && PoolPrL != "" && PortPrL != "")
                 {
-                    argloc = "-u http://" + UserPrL + ":" + PasswPrL + "@" + PoolPrL + ":" + PortPrL + "/ ";
+                    argloc = "-u http://" + UserPrL + ":" + PasswPrL.Replace("@", "%40") + "@" + PoolPrL + ":" + PortPrL + "/ ";
 
                     buildStr.Append("-u http://" + UserPrL + ":password@" + PoolPrL + ":" + PortPrL + "/ ");
                 }
@@ -393,7 +393,7 @@ namespace solvoVo
                 #region arg 2 pool
                 if (UserSecL != "" && PasswSecL != "" && PoolSecL != "" && PortSecL != "")
                 {
-                    argloc += "-b http://" + UserSecL + ":" + PasswSecL + "@" + PoolSecL + ":" + PortSecL + "/ ";
+                    argloc += "-b http://" + UserSecL + ":" + PasswSecL.Replace("@", "%40") + "@" + PoolSecL + ":" + PortSecL + "/ ";
                     buildStr.Append("-b http://" + UserSecL + ":password@" + PoolSecL + ":" + PortSecL + "/ ");
                 }
 

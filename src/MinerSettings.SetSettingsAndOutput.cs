@@ -271,9 +271,9 @@ namespace solvoVo
                 {
                     result = without0.Replace(word, "");
                 }
-                if (result.Substring((result.Length - 2), 2) == "\n")
+                if (result.Substring((result.Length - 1), 1) == "\n")
                 {
-                    result = result.Substring(0, result.Length - 2);
+                    result = result.Substring(0, result.Length - 1);
                 }
             }
             catch (Exception)
@@ -537,7 +537,7 @@ namespace solvoVo
                     //Harware error
                     ulong tempHard = HardErrorTotal;
                     HardErrorTotal = ulong.Parse(hardError[0]);
-                    if (HardErrorTotal - tempHard > 0)
+                    if (HardErrorTotal > tempHard)
                     {
                         LogFile.Add(string.Format("Hardware error: {0}", HardErrorTotal));
                         AddInCombobox(string.Format("Hardware error: {0} at {1}", HardErrorTotal, DateTime.Now));
@@ -546,6 +546,7 @@ namespace solvoVo
             }
             catch (Exception)
             {
+                LogFile.Add("SumTotalSharesStales", 1);
             }
         }
 

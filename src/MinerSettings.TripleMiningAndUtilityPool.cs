@@ -157,10 +157,14 @@ namespace solvoVo
                         {
                             var requestMtGox = (HttpWebRequest)WebRequest.Create(url);
                             requestMtGox.UserAgent = ".NET Framework Test Client";
-                            var responseMtGox = (HttpWebResponse)requestMtGox.GetResponse();
-                            Encoding enc = Encoding.GetEncoding(1252);
-                            var sr = new StreamReader(responseMtGox.GetResponseStream(), enc);
-                            json = sr.ReadToEnd();
+                            using (var responseMtGox = (HttpWebResponse)requestMtGox.GetResponse())
+                            {
+                                Encoding enc = Encoding.GetEncoding(1252);
+                                using (var sr = new StreamReader(responseMtGox.GetResponseStream(), enc))
+                                {
+                                    json = sr.ReadToEnd();
+                                }
+                            }
                         }
                         else if (url.Contains(MinerSettings.AdrPart1[0]))
                         {

@@ -217,27 +217,32 @@ namespace solvoVo
             int count = Global.ProcessorCount;
             if (count < 12)
             {
-                CH_12.Visibility = CH_11.Visibility = System.Windows.Visibility.Hidden;
+                CH_12.Visibility = System.Windows.Visibility.Hidden;
+                if (count < 11) { CH_11.Visibility = System.Windows.Visibility.Hidden; }
             }
             if (count < 10)
             {
-                CH_10.Visibility = CH_9.Visibility = System.Windows.Visibility.Hidden;
+                CH_10.Visibility = System.Windows.Visibility.Hidden;
+                if (count < 9) { CH_9.Visibility = System.Windows.Visibility.Hidden; }
             }
             if (count < 8)
             {
-                CH_8.Visibility = CH_7.Visibility = System.Windows.Visibility.Hidden;
+                CH_8.Visibility = System.Windows.Visibility.Hidden;
+                if (count < 7) { CH_7.Visibility = System.Windows.Visibility.Hidden; }
             }
             if (count < 6)
             {
-                CH_6.Visibility = CH_5.Visibility = System.Windows.Visibility.Hidden;
+                CH_6.Visibility = System.Windows.Visibility.Hidden;
+                if (count < 5) { CH_5.Visibility = System.Windows.Visibility.Hidden; }
             }
             if (count < 4)
             {
-                CH_4.Visibility = CH_3.Visibility = System.Windows.Visibility.Hidden;
+                CH_4.Visibility = System.Windows.Visibility.Hidden;
+                if (count < 3) { CH_3.Visibility = System.Windows.Visibility.Hidden; }
             }
             if (count < 2)
             {
-                CH_2.Visibility = CH_1.Visibility = System.Windows.Visibility.Hidden;
+                CH_2.Visibility = System.Windows.Visibility.Hidden;
             }
         }
 
@@ -309,7 +314,7 @@ namespace solvoVo
             }
             catch (System.Exception d)
             {
-                throw new System.Exception("FillDeviceCB");
+                throw new System.Exception("FillDeviceCB: " + d.Message, d);
             }
         }
 
@@ -320,9 +325,9 @@ namespace solvoVo
                 CheckMinerExe();
                 TimeFallBackCB.SelectedIndex = 0;
             }
-            catch (System.Exception)
+            catch (System.Exception d)
             {
-                throw new System.Exception("Miner.Load");
+                throw new System.Exception("Miner.Load: " + d.Message, d);
             }
 
         }

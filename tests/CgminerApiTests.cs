@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using CgminerStandIn;
 using solvoVo;
@@ -84,6 +88,66 @@ namespace solvoVo.Tests
             {
                 api.StopAll();
                 cgminer.Stop();
+            }
+        }
+
+        // cgminer's answers, each devs reply in two parts; each intensity connection is held until the client closes it
+        private static void ServeInParts(TcpListener listener, CgminerApi cgminer, ConcurrentQueue<bool> closedByClient)
+        {
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    try
+                    {
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        {
+                            NetworkStream stream = client.GetStream();
+                            byte[] buf = new byte[1024];
+                            string request = Encoding.UTF8.GetString(buf, 0, stream.Read(buf, 0, buf.Length));
+                            byte[] answer = Encoding.UTF8.GetBytes(cgminer.Answer(request) + "\0");
+                            int first = request == "devs" ? answer.Length / 2 : answer.Length;
+                            stream.Write(answer, 0, first);
+                            Thread.Sleep(200);
+                            stream.Write(answer, first, answer.Length - first);
+                            if (request.StartsWith("gpuintensity"))
+                            {
+                                stream.ReadTimeout = 5000;
+                                try { closedByClient.Enqueue(stream.Read(buf, 0, 1) == 0); }
+                                catch (IOException) { closedByClient.Enqueue(false); }
+                            }
+                        }
+                    }
+                    catch (IOException) { } // the client went away in the middle
+                    catch (Exception) { return; } // the listener is stopped
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        [Fact]
+        public void RepliesInPartsAreReadWholeAndEachConnectionIsClosed()
+        {
+            int port = NextPort();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            ConcurrentQueue<bool> closed = new ConcurrentQueue<bool>();
+            ServeInParts(listener, new CgminerApi(port, 2, 0), closed);
+            API_cgminer api = Connect();
+            try
+            {
+                string line = WaitFor(l => true);
+                Assert.StartsWith("STATUS=S", line);
+                Assert.Contains("|GPU=1,Enabled=Y,Status=Alive", line);
+                Assert.EndsWith("Intensity=0|\0", line); // whole, and not padded out with NULs
+
+                api.ChangeIntensity(2, 5, true);
+                WaitFor(l => l.Contains("Intensity=5"));
+                Assert.Equal(new[] { true, true }, closed);
+            }
+            finally
+            {
+                api.StopAll();
+                listener.Stop();
             }
         }
 

@@ -66,6 +66,8 @@ namespace solvoVo
         public MesWindow(string title, List<Global.MesLink> MesAndLinks)
         {
             InitializeComponent();
+            imgClose.ToolTip = Global.AllPhrases["Close_Button"].ToString();
+            TitleTB.Text = title;
             AddLink(MesAndLinks);
             this.Width = 400;
             this.Height = baseHeight + MesAndLinks.Count * 100;
@@ -153,7 +155,8 @@ namespace solvoVo
 
         public MesWindow(string title,string mes,string link,params int[] sizes):this(title,mes,sizes)
         {
-           
+            MessageTB.Text = "";// the message is shown with its link below it
+            AddLink(new List<Global.MesLink> { new Global.MesLink { Mes = mes, Link = link } });
 
         }
         public void imgClose_MouseDown(object sender, MouseButtonEventArgs e)

@@ -713,7 +713,7 @@ namespace solvoVo
                     return false;//не сохранили
                 }
 
-                Task t2 = tf.Tasks["solvoVo"];
+                Task t2 = tf.Tasks[Global.NamesolvoVoTask];
 
                 myLog += string.Format("\n\nNew task will run at " + t2.NextRunTime);
                 myLog += string.Format("\n\nNew task triggers:");
@@ -986,6 +986,9 @@ namespace solvoVo
                     catch(Exception ex)
                     {
                         string me = ex.Message;
+                        LogFile.Add("DeleteCurrentTriggers: " + me, 1);
+                        ShowAllTriggers(0);// the triggers as the scheduler still holds them
+                        MessageShow(me);
                     }
                 }
             }
