@@ -110,6 +110,7 @@ namespace solvoVo
                     {
                         try
                         {
+                            Thread.Sleep(1000); // outside the lock, so ChangeIntensity gets it between polls
                             lock (ForLock)
                             {
                                 // чтение из сервера
@@ -187,7 +188,6 @@ namespace solvoVo
         {
             closeAll(); // the previous command's socket
             sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            Thread.Sleep(1000);
             sock.Connect(new IPEndPoint(IPAddress.Parse("127.0.0.1"), Port));
             sock.Send(new UTF8Encoding().GetBytes(command));
         }
